@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace PoolPartyPanic.Assets.Scripts.Player.Animation
+{
+    public class EndOfSlideAnimationBehavior : StateMachineBehaviour
+    {
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            var player = animator.GetComponent<Player>();
+            if (player != null)
+            {
+                player.PlayerState.SetMovementStopped(false);
+                player.PlayerState.IsOnSlide = false;
+            }
+        }
+    }
+}

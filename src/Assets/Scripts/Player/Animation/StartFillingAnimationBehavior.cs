@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace PoolPartyPanic.Assets.Scripts.Player.Animation {
+    public class StartFillingAnimationBehavior : StateMachineBehaviour {
+
+        override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex){
+            var player = animator.GetComponent<Player>();
+            if (player != null) {
+                player.PlayerState.SetMovementStopped(true);
+            }
+        } 
+        
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
+            var player = animator.GetComponent<Player>();
+            if (player != null) {
+                player.PlayerState.SetMovementStopped(false);
+            }
+        }
+    }
+}

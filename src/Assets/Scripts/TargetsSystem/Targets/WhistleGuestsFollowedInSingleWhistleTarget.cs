@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using PoolPartyPanic.Assets.Scripts.Guest;
+using PoolPartyPanic.Assets.Scripts.Level.Util;
+using PoolPartyPanic.Assets.Scripts.Manager;
+using PoolPartyPanic.Assets.Scripts.Manager.Event;
+using PoolPartyPanic.Assets.Scripts.Player;
+using PoolPartyPanic.Assets.Scripts.Player.PlayerActionTools;
+using PoolPartyPanic.Assets.Scripts.Player.PlayerAlarmTools;
+using PoolPartyPanic.Assets.Scripts.TargetsSystem;
+using PoolPartyPanic.Assets.Scripts.TargetsSystem.Targets;
+using PoolPartyPanic.Assets.Scripts.TargetsSystem.Targets.Utils;
+using PoolPartyPanic.Assets.Scripts.Utils;
+
+namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
+{
+    [Serializable]
+    public class WhistleGuestsFollowedInSingleWhistleTarget : BaseTarget
+    {
+        private int _whistleGuestsFollowedInSingleWhistle;
+        
+        public WhistleGuestsFollowedInSingleWhistleTarget(BaseTarget baseTarget) : base(baseTarget)
+        {
+            MonoSingleton<PlayerEventManager>.Instance.PlayerLuredMultipleGuestsEvent += OnPlayerLuredMultipleGuestsEvent;
+        }
+
+        private void OnPlayerLuredMultipleGuestsEvent(Player player, List<global::PoolPartyPanic.Assets.Scripts.Guest.Guest> guests) 
+        {
+            if (guests.Count > _whistleGuestsFollowedInSingleWhistle)
+            {
+                _whistleGuestsFollowedInSingleWhistle = guests.Count;
+            }
+        }
+
+        public override bool CheckTargetCompleted()
+        {
+            switch (TargetCompletionType)
+            {
+                case TargetCompletionType.HAVE_LESS_THAN:
+                    // CANT BE COMPLETED ANYMORE: Amount: 2, Current: 1 -> Current: 2 || Amount: 2, Current: 1 -> Current 3
+                    if (!CantBeCompletedAnymore & !CheckLessThanAtEndOfDay)
+                    {
+                        if (_whistleGuestsFollowedInSingleWhistle < Amount)
+                        {
+                            CompleteTarget();   
+                        }
+                        else
+                        {
+                            CantBeCompletedAnymore = true;
+                            FailTarget();
+                        }
+                    }
+                    break;
+                case TargetCompletionType.HAVE_MORE_THAN:
+                    if (_whistleGuestsFollowedInSingleWhistle > Amount)
+                    {
+                        CompleteTarget();
+                    }
+                    break;
+                case TargetCompletionType.HAVE_EXACTLY:
+                    if (!CantBeCompletedAnymore)
+                    {
+                        if (_whistleGuestsFollowedInSingleWhistle == (int)Amount)
+                        {
+                            CompleteTarget();
+                        }
+                        else
+                        {
+                            if (_whistleGuestsFollowedInSingleWhistle > Amount)
+                            {
+                                CantBeCompletedAnymore = true;
+                            }
+                            FailTarget();
+                        }    
+                    }
+                    break;
+                case TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT:
+                    if (_whistleGuestsFollowedInSingleWhistle >= Amount)
+                    {
+                        CompleteTarget();
+                    }
+                    break;
+                case TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT:
+                    if (!CantBeCompletedAnymore & !CheckLessThanAtEndOfDay)
+                    {
+                        if (_whistleGuestsFollowedInSingleWhistle <= Amount)
+                        {
+                            CompleteTarget();   
+                        }
+                        else
+                        {
+                            CantBeCompletedAnymore = true;
+                            FailTarget();
+                        }
+                    }
+                    break;
+            }
+            
+            return Completed;
+        }
+
+        protected override float GetCurrentValue()
+        {
+            return _whistleGuestsFollowedInSingleWhistle;
+        }
+
+        public override void Destroy()
+        {
+            if (!MonoSingleton<PlayerEventManager>.SingletonIsNull())
+            {
+                MonoSingleton<PlayerEventManager>.Instance.PlayerLuredMultipleGuestsEvent -= OnPlayerLuredMultipleGuestsEvent;
+            }
+        }
+    }
+}

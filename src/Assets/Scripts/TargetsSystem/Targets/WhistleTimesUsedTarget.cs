@@ -1,0 +1,110 @@
+using System;
+using PoolPartyPanic.Assets.Scripts.Level.Util;
+using PoolPartyPanic.Assets.Scripts.Manager;
+using PoolPartyPanic.Assets.Scripts.Manager.Event;
+using PoolPartyPanic.Assets.Scripts.Player;
+using PoolPartyPanic.Assets.Scripts.Player.PlayerActionTools;
+using PoolPartyPanic.Assets.Scripts.Player.PlayerAlarmTools;
+using PoolPartyPanic.Assets.Scripts.TargetsSystem;
+using PoolPartyPanic.Assets.Scripts.TargetsSystem.Targets;
+using PoolPartyPanic.Assets.Scripts.TargetsSystem.Targets.Utils;
+using PoolPartyPanic.Assets.Scripts.Utils;
+
+namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
+{
+    [Serializable]
+    public class WhistleTimesUsedTarget : BaseTarget
+    {
+        private int _whistleTimesUsed;
+        
+        public WhistleTimesUsedTarget(BaseTarget baseTarget) : base(baseTarget)
+        {
+            MonoSingleton<PlayerEventManager>.Instance.PlayerUsesAlarmToolEvent += OnPlayerUsesAlarmToolEvent;
+        }
+
+        private void OnPlayerUsesAlarmToolEvent(Player player, AbstractPlayerAlarmTool alarmTool) 
+        {
+            _whistleTimesUsed++;
+        }
+
+        public override bool CheckTargetCompleted()
+        {
+            switch (TargetCompletionType)
+            {
+                case TargetCompletionType.HAVE_LESS_THAN:
+                    // CANT BE COMPLETED ANYMORE: Amount: 2, Current: 1 -> Current: 2 || Amount: 2, Current: 1 -> Current 3
+                    if (!CantBeCompletedAnymore & !CheckLessThanAtEndOfDay)
+                    {
+                        if (_whistleTimesUsed < Amount)
+                        {
+                            CompleteTarget();   
+                        }
+                        else
+                        {
+                            CantBeCompletedAnymore = true;
+                            FailTarget();
+                        }
+                    }
+                    break;
+                case TargetCompletionType.HAVE_MORE_THAN:
+                    if (_whistleTimesUsed > Amount)
+                    {
+                        CompleteTarget();
+                    }
+                    break;
+                case TargetCompletionType.HAVE_EXACTLY:
+                    if (!CantBeCompletedAnymore)
+                    {
+                        if (_whistleTimesUsed == (int)Amount)
+                        {
+                            CompleteTarget();
+                        }
+                        else
+                        {
+                            if (_whistleTimesUsed > Amount)
+                            {
+                                CantBeCompletedAnymore = true;
+                            }
+                            FailTarget();
+                        }    
+                    }
+                    break;
+                case TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT:
+                    if (_whistleTimesUsed >= Amount)
+                    {
+                        CompleteTarget();
+                    }
+                    break;
+                case TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT:
+                    if (!CantBeCompletedAnymore & !CheckLessThanAtEndOfDay)
+                    {
+                        if (_whistleTimesUsed <= Amount)
+                        {
+                            CompleteTarget();   
+                        }
+                        else
+                        {
+                            CantBeCompletedAnymore = true;
+                            FailTarget();
+                        }
+                    }
+                    break;
+            }
+            
+            return Completed;
+        }
+        
+        protected override float GetCurrentValue()
+        {
+            return _whistleTimesUsed;
+        }
+
+        public override void Destroy()
+        {
+            if (!MonoSingleton<PlayerEventManager>.SingletonIsNull())
+            {
+                MonoSingleton<PlayerEventManager>.Instance.PlayerUsesAlarmToolEvent -= OnPlayerUsesAlarmToolEvent;
+            }
+        }
+    }
+}

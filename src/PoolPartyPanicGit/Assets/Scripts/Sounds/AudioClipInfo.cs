@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace PoolPartyPanic.Assets.Scripts.Sounds
+{
+    [System.Serializable]
+    public class AudioClipInfo
+    {
+        public AudioClip AudioClip;
+        public float VolumeMultiplier = 1f;
+    }
+}

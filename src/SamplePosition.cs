@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace PoolPartyPanic.Assets.Scripts.level.samplePositions {
+    
+    public class SamplePosition : MonoBehaviour
+    {
+        public float MaximumRange;
+        public float MinimumRange;
+        
+    }
+}

@@ -1,0 +1,16 @@
+namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker.Components
+{
+    public class TankComponent: AbstractSoakerDecorator
+    {
+        public float MaxVolumeIncrease = 150;
+        public float TankVolume;
+
+        public override float GetVolume() => TankVolume + Parent.GetVolume();
+
+        public override void PickUp()
+        {
+            Parent.PickUp();
+            Parent.MaxVolume += MaxVolumeIncrease;
+        }
+    }
+}
