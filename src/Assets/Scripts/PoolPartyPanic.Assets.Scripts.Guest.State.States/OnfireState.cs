@@ -8,7 +8,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
 {
     public class OnfireState : IGuestState
     {
-        public IEnumerator Perform(global::Guest guest)
+        public IEnumerator Perform(Guest guest)
         {
             try
             {

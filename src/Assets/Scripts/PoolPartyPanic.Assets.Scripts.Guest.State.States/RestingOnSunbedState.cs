@@ -12,7 +12,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
 {
     public class RestingOnSunbedState : IGuestState
     {
-        private global::Guest _guest;
+        private Guest _guest;
         private Sunbed _sunbed;
         private readonly bool _isAtChair;
 
@@ -22,7 +22,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
         }
 
 
-        public IEnumerator Perform(global::Guest guest)
+        public IEnumerator Perform(Guest guest)
         {
             _guest = guest;
 
@@ -93,7 +93,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
             }
         }
 
-        private void LayedDown(global::Guest eventGuest)
+        private void LayedDown(Guest eventGuest)
         {
             if (_guest.Equals(eventGuest))
             {
@@ -101,7 +101,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
             }
         }
 
-        private void StandUp(global::Guest eventGuest)
+        private void StandUp(Guest eventGuest)
         {
             if (_guest.Equals(eventGuest))
             {
@@ -137,7 +137,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
             _guest.Animator.SetBool("GaatStaan", true);
         }
 
-        private Sunbed ChooseChair(global::Guest guest)
+        private Sunbed ChooseChair(Guest guest)
         {
             if (guest.Agent.isOnNavMesh)
             {

@@ -8,7 +8,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
 {
     public class SwimmingState : IGuestState
     {
-        public IEnumerator Perform(global::Guest guest)
+        public IEnumerator Perform(Guest guest)
         {
             var startTime = Time.time;
             var stateRunning = true;

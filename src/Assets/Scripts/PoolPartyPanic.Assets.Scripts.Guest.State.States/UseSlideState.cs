@@ -12,7 +12,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
     public class UseSlideState : IGuestState
     {
         public bool IsOnSlide;
-        public IEnumerator Perform(global::Guest guest)
+        public IEnumerator Perform(Guest guest)
         {
             // Select slide
             var slide = ChooseSlide(guest);
@@ -40,7 +40,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
             guest.StateController.StateFinished(this, null);
         }
 
-        private Slide ChooseSlide(global::Guest guest)
+        private Slide ChooseSlide(Guest guest)
         {
             if (guest.Agent.isOnNavMesh)
             {

@@ -1,4 +1,5 @@
 using PoolPartyPanic.Assets.Scripts.Manager;
+using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
 
 [RequireComponent(typeof(AudioSource))]

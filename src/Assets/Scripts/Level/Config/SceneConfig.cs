@@ -33,6 +33,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Config
         private void Awake()
         {
             MonoSingleton<SceneManager>.Instance.CurrentSceneInfo = this;
+            Entrance = new List<Entrance>(GetComponents<Entrance>());
 
             MonoSingleton<GuestManager>.Instance.SpawningEnabled =
                 SpawnerConfig.SpawningEnabled;
@@ -49,9 +50,8 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Config
             MonoSingleton<GameTimeManager>.Instance.StartLevel();
             MonoSingleton<SlideManager>.Instance.StartManager();
             
-            Entrance = new List<Entrance>(GetComponents<Entrance>());
-            
-            DayConfig.SunLight = GetComponent<DayNightCycle>();
+            if (DayConfig.SunLight == null)
+                DayConfig.SunLight = GetComponent<DayNightCycle>();
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PoolPartyPanic.Assets.Scripts.Guest;
 using PoolPartyPanic.Assets.Scripts.Manager;
+using PoolPartyPanic.Assets.Scripts.Utils;
 using PoolPartyPanic.Assets.Scripts.Manager.Event;
 using UnityEngine;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PoolPartyPanic.Assets.Scripts.Manager;
+using PoolPartyPanic.Assets.Scripts.Utils;
 using PoolPartyPanic.Assets.Scripts.Manager.Event;
 using UnityEngine;
 

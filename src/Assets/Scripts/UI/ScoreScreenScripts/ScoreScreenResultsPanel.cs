@@ -239,8 +239,8 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts
                 MonoSingleton<AudioManager>.Instance.PlaySoundEffect(_starsCompleted == 3
                     ? AudioManager.SoundEffect.FinalBumpedStars
                     : _starsCompleted == 2
-                        ? AudioManager.SoundEffect.SecondBumpedStar
-                        : AudioManager.SoundEffect.FirstBumpedStar);
+                        ? AudioManager.SoundEffect.StarTwo
+                        : AudioManager.SoundEffect.StarOne);
             }
             else
             {

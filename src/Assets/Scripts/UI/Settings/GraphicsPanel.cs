@@ -47,6 +47,8 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Settings
         void Start()
         {
             _resolutions = Screen.resolutions;
+            _currentResolution = System.Math.Max(0, System.Array.FindIndex(_resolutions, r => r.width == Screen.width && r.height == Screen.height));
+            _currentScreenMode = Screen.fullScreen ? ScreenMode.FullScreen : ScreenMode.Windowed;
             if (_settingsPanel != null)
             {
                 _settingsPanel.SettingsResetToDefaultEvent += OnSettingsResetToDefaultEvent;

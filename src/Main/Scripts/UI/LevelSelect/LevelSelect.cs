@@ -62,7 +62,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.LevelSelect
         {
             _currentLevel--;
             StartCoroutine(MoveLevelsOutsideScreen(false));
-            MonoSingleton<AudioManager>.Instance.PlaySoundEffect(AudioManager.SoundEffect.ButtonNext);
+            MonoSingleton<AudioManager>.Instance.PlaySoundEffect(AudioManager.SoundEffect.ButtonPrevious);
         }
 
         private void UpdateModal()

@@ -79,7 +79,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
                 var totalMinutesInDay = _currentSceneConfig.DayConfig.DayStopTimeInMinutes -
                                         _currentSceneConfig.DayConfig.DayStartTimeInMinutes;
 
-                var gameMinutesPerFixedUpdate = totalMinutesInDay /
+                var gameMinutesPerFixedUpdate = (float)totalMinutesInDay /
                                                 _currentSceneConfig.DayConfig.GameplayDurationInSeconds;
 
                 var minutesAddedInSingleFixedUpdate = Time.fixedDeltaTime * gameMinutesPerFixedUpdate;
@@ -111,8 +111,8 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
             {
                 yield return new WaitUntil(() => !GameManager.Instance.Paused);
                 AudioManager.Instance.PlaySoundEffect(j++ % 2 == 0
-                    ? AudioManager.SoundEffect.CountDown
-                    : AudioManager.SoundEffect.CountDownNotLastNumber);
+                    ? AudioManager.SoundEffect.CountDownTick
+                    : AudioManager.SoundEffect.CountDownTock);
                 yield return new WaitForSeconds(.5f);
             }
 
@@ -120,8 +120,8 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
             {
                 yield return new WaitUntil(() => !GameManager.Instance.Paused);
                 AudioManager.Instance.PlaySoundEffect(j++ % 2 == 0
-                    ? AudioManager.SoundEffect.CountDown
-                    : AudioManager.SoundEffect.CountDownNotLastNumber);
+                    ? AudioManager.SoundEffect.CountDownTick
+                    : AudioManager.SoundEffect.CountDownTock);
                 yield return new WaitForSeconds(.25f);
             }
 
@@ -129,8 +129,8 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
             {
                 yield return new WaitUntil(() => !GameManager.Instance.Paused);
                 AudioManager.Instance.PlaySoundEffect(j++ % 2 == 0
-                    ? AudioManager.SoundEffect.CountDown
-                    : AudioManager.SoundEffect.CountDownNotLastNumber);
+                    ? AudioManager.SoundEffect.CountDownTick
+                    : AudioManager.SoundEffect.CountDownTock);
                 yield return new WaitForSeconds(.1f);
             }
 

@@ -44,6 +44,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.StateController
 
         protected virtual GuestStates PickRandomState()
         {
+            if (_guest.IsTutorialGuest && !_guest.IsOnFire && _guest.Sequence.Length > 0) return States.Tutorial.TutorialState.NextInSequence(_guest);
             var total = MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.States.ChanceIdle
                         + MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.States.ChanceSwimming
                         + MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.States.ChanceWandering

@@ -1,0 +1,8 @@
+namespace PoolPartyPanic.Assets.Scripts.Player.Controls
+{
+    public enum ControlScheme
+    {
+        MouseOnly,
+        KeyboardMouse
+    }
+}

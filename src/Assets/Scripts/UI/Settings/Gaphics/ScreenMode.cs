@@ -1,0 +1,8 @@
+namespace PoolPartyPanic.Assets.Scripts.UI.Settings.Gaphics
+{
+    public enum ScreenMode
+    {
+        FullScreen,
+        Windowed
+    }
+}
