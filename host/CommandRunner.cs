@@ -117,9 +117,13 @@ namespace PoolPartyPanic.Host
                 {
                     KeyCode key;
                     bool press = command == "press";
-                    if (args.Length != (press ? 1 : 2) || !Enum.TryParse(args[0], true, out key) || (!press && args[1] != "down" && args[1] != "up"))
+                    if (args.Length != (press ? 1 : 2) || (!press && args[1] != "down" && args[1] != "up"))
                     {
                         return press ? "usage: press <KeyCode>" : "usage: key <KeyCode> down|up";
+                    }
+                    if (!Enum.TryParse(args[0], true, out key))
+                    {
+                        return "no KeyCode '" + args[0] + "'";
                     }
                     Input.SetKey(key, press || args[1] == "down");
                     if (press)

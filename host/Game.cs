@@ -15,6 +15,7 @@ namespace PoolPartyPanic.Host
             LevelSelectScene.Register();
             LevelScene.Register();
             AudioAssets.Register();
+            GuestPrefabs.Register();
             UnityEngine.SceneManagement.SceneManager.LoadScene("Scenes/Menu");
             PlayerLoop.RunFrame();
         }

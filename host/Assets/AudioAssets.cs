@@ -22,7 +22,6 @@ namespace PoolPartyPanic.Host
                     field.SetValue(audio, Clip(field.Name));
                 }
             }
-            audio.FadeInTime = 1f;
             audio.FadeOutTime = 1f;
 
             audio.PlayerAnimationEvents = new List<PlayerAnimationEventInfo>();

@@ -57,12 +57,14 @@ namespace PoolPartyPanic.Host
             countdownSound.clip = Build.Clip("Countdown");
             countdownSound.playOnAwake = false;
             CreateHud(hud, config);
+            LevelHud.Build(hud);
 
             CreatePauseMenu();
             CreateScoreScreen(config);
 
             Build.Add<PlayerStart>(Build.Object("PlayerStart"));
             Build.Add<BackgroundMusic>(Build.Object("BackgroundMusic"), ("Music", AudioManager.BackgroundMusic.Tropical));
+            LevelGuests.Build(null, config);
         }
 
         private static void CreateHud(GameObject hud, SceneConfig config)

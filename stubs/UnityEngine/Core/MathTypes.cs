@@ -126,7 +126,12 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random s_Random = new System.Random();
+        private static System.Random s_Random = new System.Random();
+
+        public static void InitState(int seed)
+        {
+            s_Random = new System.Random(seed);
+        }
 
         public static float Range(float minInclusive, float maxInclusive)
         {

@@ -73,7 +73,9 @@ namespace UnityEngine
             List<Collider> found = new List<Collider>();
             foreach (Collider c in Live())
             {
-                if (InMask(c, layerMask) && ball.Overlaps(c.WorldShape())) found.Add(c);
+                if (!InMask(c, layerMask)) continue;
+                Shape shape = c.WorldShape();
+                if (ball.Overlaps(ref shape)) found.Add(c);
             }
             return found.ToArray();
         }
@@ -147,12 +149,18 @@ namespace UnityEngine
                 shapes[i] = live[i].WorldShape();
                 bodies[i] = live[i].attachedRigidbody;
             }
+            // Sweep along x: only shapes whose x ranges meet are tested.
+            int[] order = new int[live.Count];
+            for (int i = 0; i < order.Length; i++) order[i] = i;
+            Array.Sort(order, (i, j) => shapes[i].MinX.CompareTo(shapes[j].MinX));
             HashSet<Pair> touching = new HashSet<Pair>();
-            for (int i = 0; i < live.Count; i++)
+            for (int n = 0; n < order.Length; n++)
             {
-                for (int j = i + 1; j < live.Count; j++)
+                int i = order[n];
+                for (int m = n + 1; m < order.Length && shapes[order[m]].MinX < shapes[i].MaxX; m++)
                 {
-                    if ((!live[i].isTrigger && !live[j].isTrigger) || ReferenceEquals(bodies[i], bodies[j]) || !shapes[i].Overlaps(shapes[j])) continue;
+                    int j = order[m];
+                    if ((!live[i].isTrigger && !live[j].isTrigger) || ReferenceEquals(bodies[i], bodies[j]) || !shapes[i].Overlaps(ref shapes[j])) continue;
                     Pair pair = new Pair(live[i], live[j]);
                     if (!Ignored.Contains(pair)) touching.Add(pair);
                 }
@@ -239,11 +247,21 @@ namespace UnityEngine
             return Vector3.Max(m_Min, Vector3.Min(m_Max, p));
         }
 
-        public bool Overlaps(Shape o)
+        public float MinX
+        {
+            get { return m_Sphere ? m_Center.x - m_Radius : m_Min.x; }
+        }
+
+        public float MaxX
+        {
+            get { return m_Sphere ? m_Center.x + m_Radius : m_Max.x; }
+        }
+
+        public bool Overlaps(ref Shape o)
         {
             if (m_Sphere && o.m_Sphere) return (m_Center - o.m_Center).sqrMagnitude < (m_Radius + o.m_Radius) * (m_Radius + o.m_Radius);
             if (m_Sphere) return (o.Closest(m_Center) - m_Center).sqrMagnitude < m_Radius * m_Radius;
-            if (o.m_Sphere) return o.Overlaps(this);
+            if (o.m_Sphere) return o.Overlaps(ref this);
             return m_Min.x < o.m_Max.x && o.m_Min.x < m_Max.x && m_Min.y < o.m_Max.y && o.m_Min.y < m_Max.y && m_Min.z < o.m_Max.z && o.m_Min.z < m_Max.z;
         }
 

@@ -56,54 +56,63 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
 
         private void OnGuestExitedSlideEvent(Guest guest, Slide slide)
         {
+            if (guest != _guest) return;
             GuestAnimationEventInfo info = GetGuestAnimationEventInfo(GuestAnimationEvent.GuestLeavingSlide);
             PlayAudioClip(ref info);
         }
 
         private void OnGuestEnteredSlideEvent(Guest guest, Slide slide)
         {
+            if (guest != _guest) return;
             GuestAnimationEventInfo info = GetGuestAnimationEventInfo(GuestAnimationEvent.GuestStartedUsingSlide);
             PlayAudioClip(ref info);
         }
 
         private void OnGuestGetsLuredEvent(Guest guest, Player.Player player)
         {
+            if (guest != _guest) return;
             GuestAnimationEventInfo info = GetGuestAnimationEventInfo(GuestAnimationEvent.GuestGetsLured);
             PlayAudioClip(ref info);
         }
 
         private void OnGuestGetsExtinguishedEvent(Guest guest)
         {
+            if (guest != _guest) return;
             GuestAnimationEventInfo info = GetGuestAnimationEventInfo(GuestAnimationEvent.GuestGetExtinguished);
             PlayAudioClip(ref info);
         }
 
         private void OnGuestGetsCreamedEvent(Guest guest)
         {
+            if (guest != _guest) return;
             GuestAnimationEventInfo info = GetGuestAnimationEventInfo(GuestAnimationEvent.GuestGetsCreamed);
             PlayAudioClip(ref info);
         }
 
         private void OnGuestGetSlappedEvent(Guest guest, Player.Player player)
         {
+            if (guest != _guest) return;
             GuestAnimationEventInfo info = GetGuestAnimationEventInfo(GuestAnimationEvent.GuestGetHitByTowel);
             PlayAudioClip(ref info);
         }
 
         private void OnGuestEntersParkEvent(Guest guest, Entrance entrance)
         {
+            if (guest != _guest) return;
             GuestAnimationEventInfo info = GetGuestAnimationEventInfo(GuestAnimationEvent.GuestEnteredPark);
             PlayAudioClip(ref info);
         }
 
         private void OnGuestCaughtFire(Guest guest)
         {
+            if (guest != _guest) return;
             GuestAnimationEventInfo info = GetGuestAnimationEventInfo(GuestAnimationEvent.GuestStartBurning);
             PlayAudioClip(ref info);
         }
 
         private void OnGuestBurnedToCrispEvent(Guest guest)
         {
+            if (guest != _guest) return;
             GuestAnimationEventInfo info = GetGuestAnimationEventInfo(GuestAnimationEvent.GuestBurnedToCrisp);
             PlayAudioClip(ref info);
         }

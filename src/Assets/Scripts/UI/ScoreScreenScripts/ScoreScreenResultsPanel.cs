@@ -150,6 +150,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts
 
         private void PreSetTargetInfo(BaseTarget targetDetails, Text targetText, Image targetStar, bool WasCompleted)
         {
+            if (targetDetails == null) return;
             var rgxAmount = new Regex(@"(?i){amount}");
             var rgxCurrent = new Regex(@"(?i){current}");
             var amount = Mathf.CeilToInt(targetDetails.Amount);
@@ -224,7 +225,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts
                 return;
             }
             
-            star.sprite = target.Completed
+            star.sprite = target != null && target.Completed
                 ? satisfied
                     ? StarAlreadyCompleted
                     : StarTargetCompleted
@@ -290,7 +291,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts
             sliderSource.Play();
 
             // animate the satisfaction slider
-            while (SatisfactionSlider.value <=
+            while (SatisfactionSlider.value <
                    Calculator.Map(_satisfactionTargetDetails.CurrentValue, 0, 100, 0, 1))
             {
                 UpdateSlider();
@@ -417,7 +418,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts
             UpdateTargetStar(target, star, completed);
             
             // play sfx
-            PlayTargetBumpSound(target.Completed || completed);
+            PlayTargetBumpSound((target != null && target.Completed) || completed);
 
             // now, bump it down again
             var downScaleFactor = new Vector3(-.02f, -.02f, 0);

@@ -96,6 +96,7 @@ public class PauseMenuMainScreen : MonoBehaviour
 
     private void UpdateTarget(BaseTarget details, ScoreConfig.TargetGraphics graphics, Image image, Text text, bool precompleted)
     {
+        if (details == null) return;
         if (graphics.Completed == null || graphics.Golden == null || graphics.Incompletable == null || graphics.Incompleted == null)
         {
             Log.Error(Log.Regards.Design, "Missing sprites in the ScoreConfig.Graphics.");
