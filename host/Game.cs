@@ -16,6 +16,7 @@ namespace PoolPartyPanic.Host
             LevelScene.Register();
             AudioAssets.Register();
             GuestPrefabs.Register();
+            PlayerPrefab.Register();
             UnityEngine.SceneManagement.SceneManager.LoadScene("Scenes/Menu");
             PlayerLoop.RunFrame();
         }

@@ -9,7 +9,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker.Components
 
         public override void PickUp()
         {
-            Parent.PickUp();
+            base.PickUp();
             Parent.MaxVolume += MaxVolumeIncrease;
         }
     }

@@ -15,7 +15,7 @@ namespace PoolPartyPanic.Host
         public static void Register()
         {
             Ash = Prefab("Ash");
-            Build.Add<MeshRenderer>(Ash).material = new Material(Shader.Find("Standard")) { name = "Ash" };
+            Build.Add<MeshRenderer>(Ash).material = Material("Ash");
 
             GuestFactory factory = ScriptableObject.CreateInstance<GuestFactory>();
             factory.name = "GuestFactory";
@@ -36,7 +36,7 @@ namespace PoolPartyPanic.Host
             root.tag = "Guest";
             Transform guest = root.transform;
 
-            // Body (the pool, towel and shade rays hit it) and the trigger that meets other guests within the fire's reach.
+            // The body (the pool, the towel and the shade rays meet it) and the trigger that meets the bodies of guests up to 1.9 m away.
             Build.Add<CapsuleCollider>(root, ("center", new Vector3(0f, 1f, 0f)), ("radius", 0.4f), ("height", 2f));
             Build.Add<SphereCollider>(root, ("center", new Vector3(0f, 1f, 0f)), ("radius", 1.5f), ("isTrigger", true));
 

@@ -29,7 +29,7 @@ namespace PoolPartyPanic.Host
             {
                 TemperatureConfig = new TemperatureConfig(),
                 MovementConfig = new MovementConfig(),
-                States = new StateConfig(),
+                States = new StateConfig { ChanceIdle = 10f, MaxTimeIdle = 8, ChanceUseSlide = 10f },
                 Satisfaction = new SatisfactionConfig
                 {
                     graphics = new SatisfactionConfig.SliderGraphics

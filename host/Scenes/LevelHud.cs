@@ -15,13 +15,13 @@ namespace PoolPartyPanic.Host
     {
         private static GameObject _happyFeedback;
         private static GameObject _sadFeedback;
-        private static RectTransform _guestDot;
+        private static GameObject _guestDot;
 
         public static void Build(GameObject hud)
         {
             SatisfactionMeter meter = hud.GetComponentInChildren<SatisfactionMeter>();
-            meter.HappyFeedback = Prefab(ref _happyFeedback, "HappyFeedback");
-            meter.SadFeedback = Prefab(ref _sadFeedback, "SadFeedback");
+            meter.HappyFeedback = Prefab(ref _happyFeedback, "HappyFeedback", "HappyFeedback");
+            meter.SadFeedback = Prefab(ref _sadFeedback, "SadFeedback", "SadFeedback");
 
             Transform item = Host.Build.UIObject("ItemIndicator", hud.transform).transform;
             hud.GetComponent<HudCanvas>().ItemIndicator = Host.Build.Add<ItemIndicator>(item.gameObject,
@@ -48,7 +48,7 @@ namespace PoolPartyPanic.Host
             Host.Build.Add<MiniMap>(miniMap.gameObject,
                 ("MapRect", map),
                 ("PlayerDot", (RectTransform)Host.Build.Image("PlayerDot", map, Host.Build.Sprite("DotPlayer")).transform),
-                ("GuestDot", GuestDot()),
+                ("GuestDot", (RectTransform)Prefab(ref _guestDot, "GuestDot", "DotWarning").transform),
                 ("UpperBound", upper),
                 ("LowerBound", lower),
                 ("DotSprites", new[] { Host.Build.Sprite("DotWarning"), Host.Build.Sprite("DotOnFire") }));
@@ -59,28 +59,16 @@ namespace PoolPartyPanic.Host
             Host.Build.Set(indicator, "_textField", Host.Build.Text("Hint", hints.transform, ""));
         }
 
-        // A feedback icon that flies from a guest to the meter's face.
-        private static GameObject Prefab(ref GameObject prefab, string name)
+        // A UI image asset: a feedback icon that flies from a guest to the meter's face, or a guest's dot on the minimap.
+        private static GameObject Prefab(ref GameObject prefab, string name, string sprite)
         {
             if (prefab == null)
             {
                 prefab = Host.Build.UIObject(name, null);
                 PlayerLoop.MarkPrefab(prefab);
-                prefab.AddComponent<Image>().sprite = Host.Build.Sprite(name);
+                prefab.AddComponent<Image>().sprite = Host.Build.Sprite(sprite);
             }
             return prefab;
-        }
-
-        private static RectTransform GuestDot()
-        {
-            if (_guestDot == null)
-            {
-                GameObject dot = Host.Build.UIObject("GuestDot", null);
-                PlayerLoop.MarkPrefab(dot);
-                dot.AddComponent<Image>().sprite = Host.Build.Sprite("DotWarning");
-                _guestDot = (RectTransform)dot.transform;
-            }
-            return _guestDot;
         }
     }
 }

@@ -36,6 +36,7 @@ namespace PoolPartyPanic.Host
             configObject.transform.position = new Vector3(0f, 0f, -30f);
             SceneConfig config = Build.Add<SceneConfig>(configObject);
             LevelConfigs.Fill(config, level, PlayerPrefab());
+            Host.PlayerPrefab.Fill(config.PlayerConfig);
             Build.Add<Entrance>(configObject);
 
             GameObject sun = Build.Object("Sun");
@@ -64,7 +65,10 @@ namespace PoolPartyPanic.Host
 
             Build.Add<PlayerStart>(Build.Object("PlayerStart"));
             Build.Add<BackgroundMusic>(Build.Object("BackgroundMusic"), ("Music", AudioManager.BackgroundMusic.Tropical));
+            LevelWorld.Build(null, config);
+            LevelPickups.Build(null, config);
             LevelGuests.Build(null, config);
+            LevelTutorial.Build(null, config);
         }
 
         private static void CreateHud(GameObject hud, SceneConfig config)

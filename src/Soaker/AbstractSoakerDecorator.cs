@@ -9,10 +9,11 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker
 
         public override void PickUp()
         {
-            if (MonoSingleton<GameManager>.Instance.Player.Interactions.PickupablePickUp is AbstractSoakerComponent parent)
+            if (MonoSingleton<GameManager>.Instance.Player.Interactions.CurrentPickup is AbstractSoakerComponent parent)
             {
                 Parent = (AbstractSoakerComponent)parent;
                 MonoSingleton<GameManager>.Instance.Player.Interactions.PickupablePickUp = this;
+                base.PickUp();
             }
         }
     }

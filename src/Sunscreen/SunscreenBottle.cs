@@ -71,7 +71,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Sunscreen
 
         public override PickupableType GetPickupableType()
         {
-            throw new NotImplementedException();
+            return PickupableType.Sunscreen;
         }
 
         public override bool CanBeUsed()

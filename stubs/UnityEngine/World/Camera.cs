@@ -49,5 +49,12 @@ namespace UnityEngine
             float y = Vector3.Dot(v, t.up) / (z * TanHalfFov);
             return new Vector3(0.5f + 0.5f * x, 0.5f + 0.5f * y, z);
         }
+
+        // In pixels, (0,0) bottom left; z is the distance in front of the camera.
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 v = WorldToViewportPoint(position);
+            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+        }
     }
 }

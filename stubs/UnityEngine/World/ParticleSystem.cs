@@ -15,6 +15,8 @@ namespace UnityEngine
 
         // stand-in: how far the spray reaches (0: it hits nothing).
         public float collisionDistance = 5f;
+        // stand-in: how wide the spray is (a ball of this radius swept along the ray; 0: a thin ray).
+        public float collisionRadius;
         [NonSerialized] private bool m_Playing;
         [NonSerialized] private GameObject m_Hit;
 
@@ -68,7 +70,7 @@ namespace UnityEngine
             if (!m_Playing || collisionDistance <= 0f) return;
             Rigidbody own = null;
             for (Transform t = transform; t != null && own == null; t = t.parent) own = t.GetComponent<Rigidbody>();
-            if (!Physics.Cast(transform.position, transform.forward, 0f, collisionDistance, ~0, false, own, out hit)) return;
+            if (!Physics.Cast(transform.position, transform.forward, collisionRadius, collisionDistance, ~0, false, own, out hit)) return;
             m_Hit = hit.collider.gameObject;
             GameObject hitObject = m_Hit;
             gameObject.SendMessage("OnParticleCollision", hitObject);

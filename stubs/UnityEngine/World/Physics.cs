@@ -124,11 +124,11 @@ namespace UnityEngine
             return live;
         }
 
-        // The components of the list on active objects; destroyed ones leave the list.
+        // The components of the list on active objects in the world (not prefab assets); destroyed ones leave the list.
         private static List<T> Present<T>(List<T> all) where T : Component
         {
             all.RemoveAll(c => c == null);
-            return all.FindAll(c => c.gameObject.activeInHierarchy);
+            return all.FindAll(c => c.gameObject.Live);
         }
 
         // After each fixed step (called by the frame loop): bodies move, particle sprays hit, then the trigger messages.

@@ -50,7 +50,6 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
                 guest.StateController.StateFinished(this, null);
             }
             
-            guest.StateController.StateFinished(this, null);
         }
 
         public GuestStates GetState()

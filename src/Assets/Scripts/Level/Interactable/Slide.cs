@@ -32,6 +32,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
 		{
 			if (other.CompareTag("Player"))
 			{
+				MonoSingleton<PoolPartyPanic.Assets.Scripts.Manager.Event.PlayerEventManager>.Instance.FirePlayerEntersInteractableTriggerEvent(other.GetComponent<Player.Player>(), this);
 				StartCoroutine(this.DoSlide(other.gameObject));
 			}
 		}
@@ -46,6 +47,8 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
 				{
 					return;
 				}
+
+				MonoSingleton<PoolPartyPanic.Assets.Scripts.Manager.Event.PlayerEventManager>.Instance.FirePlayerLeavesInteractableTriggerEvent(player, this);
 
 				if (player.Interactions.Interactable == this)
 				{
@@ -172,6 +175,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
 			}
 			else
 			{
+				MonoSingleton<PoolPartyPanic.Assets.Scripts.Manager.Event.PlayerAnimationEventManager>.Instance.FirePlayerLeavesSlideEvent(player, this);
 				MonoSingleton<PoolPartyPanic.Assets.Scripts.Manager.Event.PlayerAnimationEventManager>.Instance.FirePlayerStoppedUsingInteractableEvent(player, this);
 			}
 		}

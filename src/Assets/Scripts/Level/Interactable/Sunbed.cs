@@ -95,6 +95,10 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
 					guest.StateController.OverrideCurrentState(new RestingOnSunbedState(false));
 				}
 			}
+			else if (other.CompareTag("Player") && other.GetComponent<Player.Player>() != null)
+			{
+				MonoSingleton<PlayerEventManager>.Instance.FirePlayerEntersInteractableTriggerEvent(other.GetComponent<Player.Player>(), this);
+			}
 		}
 
 		protected override void OnTriggerExit(Collider other)
@@ -102,6 +106,11 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
 			if (other.CompareTag("Player"))
 			{
 				var player = other.GetComponent<Player.Player>();
+
+				if (player != null)
+				{
+					MonoSingleton<PlayerEventManager>.Instance.FirePlayerLeavesInteractableTriggerEvent(player, this);
+				}
 
 				if (player != null && player.Interactions.Interactable == this)
 				{
@@ -132,6 +141,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
 					                	{
 						                	Parasol.LastTimeInteractedWith = Time.time;
 						                	Parasol.CurrentState = Parasol.CurrentState.Equals(Parasol.ParasolState.Closed) ? Parasol.ParasolState.Open : Parasol.ParasolState.Closed;
+						                	MonoSingleton<GuestEventManager>.Instance.FireGuestClosesParasolEvent(Guest, Parasol);
 						                	Parasol.Animator.SetTrigger("SwapMesh");
 
 						                	if (Parasol.AudioSource != null && Parasol.ClosingSound != null)

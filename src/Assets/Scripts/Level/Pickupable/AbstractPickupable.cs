@@ -92,6 +92,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 				return;
 			}
 
+			MonoSingleton<PoolPartyPanic.Assets.Scripts.Manager.Event.PlayerEventManager>.Instance.FirePlayerEnteredPickupTriggerEvent(player, this);
 			var interactable = playerInteractionHandler.PickupablePickUp;
 
 			if (interactable == null && this.CanBePickedUp)
@@ -121,6 +122,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 				return;
 			}
 
+			MonoSingleton<PoolPartyPanic.Assets.Scripts.Manager.Event.PlayerEventManager>.Instance.FirePlayerLeavesPickupableTriggerEvent(player, this);
 			var interactable = playerInteractionHandler.PickupablePickUp;
 
 			if (interactable == this)
@@ -212,7 +214,8 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 		{
 			IceBucket = 0,
 			SuperSoaker,
-			FireExtinghuiser
+			FireExtinghuiser,
+			Sunscreen
 		}
 	}
 }

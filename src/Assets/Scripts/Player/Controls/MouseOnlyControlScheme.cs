@@ -10,7 +10,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player.Controls
     {
         private readonly MouseSpritesConfig _config;
         private bool _justPickedUp;
-        private readonly KeyBindings _keys = new KeyBindings("Left Mouse", "Left Mouse", "Left Mouse");
+        private readonly KeyBindings _keys = new KeyBindings("Left Mouse", "Left Mouse", "Right Mouse");
 
         public MouseOnlyControlScheme()
         {

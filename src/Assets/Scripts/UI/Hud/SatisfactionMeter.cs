@@ -131,7 +131,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
         private IEnumerator SpawnFeedbackIndicators(Guest.Guest guest, float satisfaction)
         {
             var remainingSatisfaction = satisfaction;
-            var indicators = Mathf.Abs(satisfaction / 0.05f);
+            var indicators = Mathf.CeilToInt(Mathf.Abs(satisfaction / 0.05f));
 
             for (var i = 0; i < indicators; i++)
             {

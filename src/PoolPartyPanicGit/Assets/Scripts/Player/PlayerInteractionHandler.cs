@@ -110,7 +110,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
         /// </summary>
         public void PickUpPickUp()
         {
-            if (CurrentPickup != null)
+            if (CurrentPickup != null && !(CurrentPickup is Level.Pickupable.Soaker.SuperSoaker && PickupablePickUp is Level.Pickupable.Soaker.AbstractSoakerDecorator))
             {
                 if (CurrentPickup is Level.Pickupable.Bucket.IceBucket)
                 {
@@ -120,6 +120,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
                 {
                     _player.Animator.Play("PickUp");
                 }
+                MonoSingleton<Manager.Event.PlayerAnimationEventManager>.Instance.FirePlayerStartedDroppingPickupEvent(_player, CurrentPickup);
             }
             else if (PickupablePickUp != null && PickupablePickUp.CanBePickedUp)
             {
@@ -299,7 +300,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
         public void PlayerPickedUpPickup()
         {
             // If the player already has a pickup, drop it
-            if (CurrentPickup != null)
+            if (CurrentPickup != null && !(CurrentPickup is Level.Pickupable.Soaker.SuperSoaker && PickupablePickUp is Level.Pickupable.Soaker.AbstractSoakerDecorator))
             {
                 if (CurrentPickup.SlowsPlayer)
                 {
@@ -310,6 +311,8 @@ namespace PoolPartyPanic.Assets.Scripts.Player
                     _player.Animator.SetLayerWeight(1, 0f);
                 }
                 CurrentPickup.Drop();
+                MonoSingleton<Manager.Event.PlayerAnimationEventManager>.Instance.FirePlayerStoppedDroppingPickupEvent(_player, CurrentPickup);
+                MonoSingleton<Manager.Event.PlayerEventManager>.Instance.FirePlayerDroppedPickupableEvent(_player, CurrentPickup);
                 CurrentPickup = null;
                 MonoSingleton<Manager.HudManager>.Instance.Pickupable = null;
             }

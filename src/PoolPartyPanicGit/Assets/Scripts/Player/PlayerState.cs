@@ -51,7 +51,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
             Vector3 startPosition = _player.gameObject.transform.position + new Vector3(0, 0.3f, 0);
             Vector3 endPosition = _player.gameObject.transform.position - new Vector3(0, 0.25f, 0);
 
-            var ray = new Ray(startPosition, endPosition);
+            var ray = new Ray(startPosition, endPosition - startPosition);
             IsGrounded = Physics.SphereCast(ray, 0.25f, 1f, (1 << LayerMask.NameToLayer("Ground")));
 
             RaycastHit hit;

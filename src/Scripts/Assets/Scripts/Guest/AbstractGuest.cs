@@ -399,7 +399,6 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
                 // If the guest is onfire then set this guest's onFire bool to true.
                 if (guest.IsOnFire && !IsOnFire && !IsInWater)
                 {
-                    StateController.OverrideCurrentState(new OnfireState());
                     HeatController.HeatLevel = 100;
                 }
             }

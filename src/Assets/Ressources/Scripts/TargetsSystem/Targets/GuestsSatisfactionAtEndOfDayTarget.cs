@@ -28,6 +28,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
 
         public override bool CheckTargetCompleted()
         {
+            if (MonoSingleton<HudManager>.Instance.Hud != null) _guestsSatisfactionAtEndOfDay = MonoSingleton<HudManager>.Instance.Hud.GuestSatisfaction * 100;
             switch (TargetCompletionType)
             {
                 case TargetCompletionType.HAVE_LESS_THAN:

@@ -113,6 +113,10 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
 
         protected override void OnTriggerEnter(Collider other)
         {
+            if (other.CompareTag("Player") && other.GetComponent<Player.Player>() != null)
+            {
+                MonoSingleton<Manager.Event.PlayerEventManager>.Instance.FirePlayerEntersInteractableTriggerEvent(other.GetComponent<Player.Player>(), this);
+            }
         }
 
         protected override void OnTriggerExit(Collider other)
@@ -126,6 +130,8 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
                 other.GetComponent<Player.Player>();
             if (player == null)
                 return;
+
+            MonoSingleton<Manager.Event.PlayerEventManager>.Instance.FirePlayerLeavesInteractableTriggerEvent(player, this);
 
             if (player.Interactions.Interactable == this)
             {

@@ -51,6 +51,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
         /// </summary>
         public override bool CheckTargetCompleted()
         {
+            if (MonoSingleton<HudManager>.Instance.Hud != null) OnGuestGetsSatisfiedEvent(null, 0);
             switch (TargetCompletionType)
             {
                 case TargetCompletionType.HAVE_LESS_THAN:
