@@ -19,7 +19,7 @@ namespace PoolPartyPanic.Host
     {
         private static readonly int[] DaySeconds = { 180, 240, 300, 300, 300, 300 };
 
-        public static void Fill(SceneConfig config, int level, GameObject playerPrefab)
+        public static void Fill(SceneConfig config, int level)
         {
             config.LevelNumber = level;
             config.IsTutorial = level == 1;
@@ -44,7 +44,6 @@ namespace PoolPartyPanic.Host
             };
             config.PlayerConfig = new PlayerConfig
             {
-                PlayerPrefab = playerPrefab,
                 MouseConfig = new MouseSpritesConfig
                 {
                     WistleSprite = Cursor("WhistleCursor"),

@@ -33,7 +33,8 @@ namespace PoolPartyPanic.Host
                 {
                     new Indicator { Type = AbstractPickupable.PickupableType.IceBucket, Icon = Host.Build.Sprite("IceBucketIcon") },
                     new Indicator { Type = AbstractPickupable.PickupableType.SuperSoaker, Icon = Host.Build.Sprite("SuperSoakerIcon") },
-                    new Indicator { Type = AbstractPickupable.PickupableType.FireExtinghuiser, Icon = Host.Build.Sprite("ExtinguisherIcon") }
+                    new Indicator { Type = AbstractPickupable.PickupableType.FireExtinghuiser, Icon = Host.Build.Sprite("ExtinguisherIcon") },
+                    new Indicator { Type = AbstractPickupable.PickupableType.Sunscreen, Icon = Host.Build.Sprite("SunscreenIcon") }
                 }));
 
             // The map covers the park and the path to the gate (x -30..30, z -60..30).

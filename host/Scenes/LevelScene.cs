@@ -10,7 +10,6 @@ using PoolPartyPanic.Assets.Scripts.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using HudCanvas = PoolPartyPanic.Assets.Scripts.UI.Hud.Hud;
-using PlayerComponent = PoolPartyPanic.Assets.Scripts.Player.Player;
 
 namespace PoolPartyPanic.Host
 {
@@ -19,8 +18,6 @@ namespace PoolPartyPanic.Host
     /// </summary>
     public static class LevelScene
     {
-        private static GameObject _playerPrefab;
-
         public static void Register()
         {
             for (int level = 1; level <= 6; level++)
@@ -35,7 +32,7 @@ namespace PoolPartyPanic.Host
             GameObject configObject = Build.Object("SceneConfig");
             configObject.transform.position = new Vector3(0f, 0f, -30f);
             SceneConfig config = Build.Add<SceneConfig>(configObject);
-            LevelConfigs.Fill(config, level, PlayerPrefab());
+            LevelConfigs.Fill(config, level);
             Host.PlayerPrefab.Fill(config.PlayerConfig);
             Build.Add<Entrance>(configObject);
 
@@ -206,22 +203,6 @@ namespace PoolPartyPanic.Host
 
             Build.Set(scoreScreen, "_targetsBeforeLevelScreen", targets);
             Build.Set(scoreScreen, "_resultsScreen", resultsPanel);
-        }
-
-        // The smallest player the day needs until the player's own prefab comes: the final countdown, the day's
-        // end (Player.OnLevelOver is GameTimeManager's only OnLevelOverEvent listener) and the score screen read GameManager.Player.
-        private static GameObject PlayerPrefab()
-        {
-            if (_playerPrefab == null)
-            {
-                _playerPrefab = Build.Object("Player");
-                PlayerLoop.MarkPrefab(_playerPrefab);
-                Build.Object("Body", _playerPrefab.transform);
-                Build.Object("LeftHand", _playerPrefab.transform);
-                Build.Object("RightHand", _playerPrefab.transform);
-                Build.Add<PlayerComponent>(_playerPrefab);
-            }
-            return _playerPrefab;
         }
     }
 }
