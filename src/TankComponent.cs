@@ -10,7 +10,13 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker.Components
         public override void PickUp()
         {
             base.PickUp();
-            Parent.MaxVolume += MaxVolumeIncrease;
+            if (IsPickedUp) Parent.MaxVolume += MaxVolumeIncrease;
+        }
+
+        public override void Drop()
+        {
+            base.Drop();
+            Parent.MaxVolume -= MaxVolumeIncrease;
         }
     }
 }

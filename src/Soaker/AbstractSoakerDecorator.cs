@@ -16,5 +16,25 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker
                 base.PickUp();
             }
         }
+
+        public override void Drop()
+        {
+            base.Drop();
+            Parent.Drop();
+        }
+
+        public override void StartUsing()
+        {
+            Parent.StartUsing();
+        }
+
+        public override void StopUsing()
+        {
+            Parent.StopUsing();
+        }
+
+        public override bool CanBeUsed() => Parent.CanBeUsed();
+
+        public override float GetVolume() => Parent.GetVolume();
     }
 }

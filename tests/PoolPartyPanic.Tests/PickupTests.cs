@@ -308,22 +308,57 @@ namespace PoolPartyPanic.Tests
         }
 
         [Fact]
-        public void TheTankPutOnTheHeldSoakerRaisesItsCapacity()
+        public void TheTankFittedWithSpaceOnTheHeldSoakerSpraysAndRefillsThroughItAndDropsWithIt()
         {
-            Play(false);
+            Play(true);
             AbstractSoakerComponent soaker = Item<AbstractSoakerComponent>("SuperSoaker");
             AbstractSoakerComponent tank = Item<AbstractSoakerComponent>("Tank");
-            Mouse(soaker.transform.position + new Vector3(0f, 0.4f, 0f));
-            Run("mousebutton 1 down", "mousebutton 1 up", "wait 1");
-            Mouse(tank.transform.position + new Vector3(0f, 0.4f, 0f));
-            string added = Run("mousebutton 1 down", "mousebutton 1 up", "wait 1");
-            Assert.Contains("- Tank (", added);
+            WalkTo(() => soaker.transform.position, 1.2f);
+            Run("press Space", "wait 1");
+            WalkTo(() => tank.transform.position, 1.2f);
+            string fitted = Run("press Space", "wait 1");
+            Assert.Contains("- Tank (", fitted);
             Assert.Same(tank, Player.Interactions.CurrentPickup);
-            Assert.Equal("RightHand", tank.transform.parent.name);
             Assert.Equal("RightHand", soaker.transform.parent.name);
             Assert.Equal(250f, soaker.MaxVolume);
-            Assert.Equal(soaker.GetVolume(), tank.GetVolume());
-            Assert.Contains("Hud/ItemIndicator/Icon: Image SuperSoakerIcon", Run("show"));
+
+            Mouse(BesidePlayer());
+            Run("key A down", "wait 2");
+            Assert.True(soaker.transform.GetChild(0).GetComponent<ParticleSystem>().isPlaying);
+            Run("key A up", "wait 0.5");
+            Assert.InRange(soaker.GetVolume(), 1f, 99f);
+            Assert.Contains("Hud/ItemIndicator/Volume: Slider " + (soaker.GetVolume() / 100f).ToString("0.##", CultureInfo.InvariantCulture) + " ", Run("show"));
+
+            WalkTo(() => new Vector3(-8f, 0f, 8f), 1f);
+            Assert.True(Player.Interactions.PlayerIsInPool);
+            Assert.Contains("♪ SuperSoakerReloadSound", Run("key A down", "wait 30", "key A up"));
+            Assert.Equal(250f, soaker.GetVolume());
+
+            string dropped = Run("press Space", "wait 1");
+            Assert.Contains("+ SuperSoaker (", dropped);
+            Assert.Contains("+ Tank (", dropped);
+            Assert.Contains("Hud/ItemIndicator/Icon: Image TowelIcon", dropped);
+            Assert.False(soaker.IsPickedUp || tank.IsPickedUp);
+            Assert.Equal(100f, soaker.MaxVolume);
+            Assert.Null(Player.Interactions.CurrentPickup);
+            Assert.DoesNotContain("Exception", Output);
+        }
+
+        [Fact]
+        public void APartPickedUpWithNoSoakerInHandStaysOnTheGround()
+        {
+            Play(false);
+            foreach (string name in new[] { "Tank", "Splash" })
+            {
+                AbstractSoakerComponent part = Item<AbstractSoakerComponent>(name);
+                Mouse(part.transform.position + new Vector3(0f, 0.4f, 0f));
+                Run("mousebutton 1 down", "mousebutton 1 up", "wait 1");
+                Assert.False(part.IsPickedUp);
+                Assert.Null(Player.Interactions.CurrentPickup);
+                Assert.Null(part.transform.parent);
+                Mouse(BesidePlayer());
+                Run("mousebutton 0 down", "wait 0.5", "mousebutton 0 up", "mousebutton 1 down", "mousebutton 1 up", "wait 1");
+            }
             Assert.DoesNotContain("Exception", Output);
         }
 
@@ -346,6 +381,7 @@ namespace PoolPartyPanic.Tests
             Assert.True(soaker.IsToggled);
             Assert.True(soaker.transform.GetChild(0).GetComponent<ParticleSystem>().isPlaying);
             Assert.True(soaker.GetVolume() < 100f);
+            Assert.Equal(soaker.GetVolume(), splash.GetVolume());
             Run("mousebutton 0 up", "wait 0.5");
             Assert.False(soaker.IsToggled);
             Assert.False(soaker.transform.GetChild(0).GetComponent<ParticleSystem>().isPlaying);

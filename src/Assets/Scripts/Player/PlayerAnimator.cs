@@ -121,7 +121,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
         
         private void OnPlayerStoppedUsingPickupEvent (Player player, AbstractPickupable pickup)
         {
-            if (pickup is SuperSoaker)
+            if (pickup is AbstractSoakerComponent)
             {
                 if (_animator == null)
                 {
@@ -135,7 +135,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
         
         private void OnPlayerStartedUsingPickupEvent (Player player, AbstractPickupable pickup)
         {
-            if (pickup is SuperSoaker)
+            if (pickup is AbstractSoakerComponent)
             {
                 if (_animator == null)
                 {

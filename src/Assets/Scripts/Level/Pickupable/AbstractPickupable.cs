@@ -95,7 +95,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 			MonoSingleton<PoolPartyPanic.Assets.Scripts.Manager.Event.PlayerEventManager>.Instance.FirePlayerEnteredPickupTriggerEvent(player, this);
 			var interactable = playerInteractionHandler.PickupablePickUp;
 
-			if (interactable == null && this.CanBePickedUp)
+			if ((interactable == null || interactable.IsPickedUp) && this.CanBePickedUp)
 			{
 				playerInteractionHandler.PickupablePickUp = this;
 			}
@@ -127,7 +127,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 
 			if (interactable == this)
 			{
-				playerInteractionHandler.PickupablePickUp = null;
+				playerInteractionHandler.PickupablePickUp = playerInteractionHandler.CurrentPickup;
 			}
 		}
 

@@ -319,6 +319,10 @@ namespace PoolPartyPanic.Assets.Scripts.Player
             else
             {
                 PickupablePickUp.PickUp();
+                if (!PickupablePickUp.IsPickedUp)
+                {
+                    return;
+                }
                 if (PickupablePickUp is Level.Pickupable.Bucket.IceBucket)
                 {
                     _player.Animator.SetLayerWeight(1, 1);
