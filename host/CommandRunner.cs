@@ -200,6 +200,12 @@ namespace PoolPartyPanic.Host
 
         private static void AddWithChildren(Transform transform, string path, List<KeyValuePair<string, GameObject>> found)
         {
+            // Nothing under a disabled Canvas is drawn or clicked.
+            Canvas canvas = transform.GetComponent<Canvas>();
+            if (canvas != null && !canvas.enabled)
+            {
+                return;
+            }
             found.Add(new KeyValuePair<string, GameObject>(path, transform.gameObject));
             for (int i = 0; i < transform.childCount; i++)
             {
@@ -232,7 +238,10 @@ namespace PoolPartyPanic.Host
                 Image image = go.GetComponent<Image>();
                 if (image != null && image.enabled)
                 {
-                    lines.Add(path + ": Image " + (image.sprite != null ? image.sprite.name : "none"));
+                    Vector3 at = go.transform.localPosition;
+                    lines.Add(path + ": Image " + (image.sprite != null ? image.sprite.name : "none")
+                        + (at.x != 0f || at.y != 0f ? " at (" + Number(at.x) + ", " + Number(at.y) + ")" : "")
+                        + (image.fillAmount < 1f ? " fill " + Number(image.fillAmount) : ""));
                 }
                 Button button = go.GetComponent<Button>();
                 if (button != null && button.enabled)

@@ -107,6 +107,15 @@ namespace PoolPartyPanic.Tests
         }
 
         [Fact]
+        public void ARestartDuringTheFinalCountdownStartsTheNewDayWithoutItsTicks()
+        {
+            LoadLevelTwo();
+            Assert.Contains("♪ CountDownTick", Run("click ContinueButton", "wait 235"));
+            Run("press Escape", "click RestartButton", "wait 2");
+            Assert.DoesNotContain("♪ CountDown", Run("click ContinueButton", "wait 20"));
+        }
+
+        [Fact]
         public void BugReportMailsReasonAndDescriptionOnlyWhenBothAreFilledAndCancelGoesBack()
         {
             TcpListener server = new TcpListener(IPAddress.Loopback, 0);

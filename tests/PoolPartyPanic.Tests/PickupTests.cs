@@ -488,8 +488,10 @@ namespace PoolPartyPanic.Tests
             Mouse(Player.transform.position + Vector3.up);
             string whistled = Run("mousebutton 0 down", "mousebutton 0 up", "wait 1");
             Assert.Contains("♪ Whistle volume 1", whistled);
-            // Each guest's two colliders (body and fire-reach trigger) are in the whistle's sphere: it is lured once per collider.
+            // Each guest's two colliders (body and fire-reach trigger) are in the whistle's sphere: it is lured once all the same.
             // A guest they set alight on the way is lured too.
+            Assert.Equal(lured.Distinct().Count(), lured.Count);
+            Assert.Equal(lured.Count, whistled.Split("♪ GuestGetsLured").Length - 1);
             Assert.Contains(first, lured);
             Assert.Contains(second, lured);
             Assert.All(lured, guest => Assert.True(guest.IsOnFire));

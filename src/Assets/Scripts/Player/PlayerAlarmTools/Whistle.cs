@@ -38,6 +38,9 @@ namespace PoolPartyPanic.Assets.Scripts.Player.PlayerAlarmTools
                 if (!guest.IsOnFire)
                     continue;
 
+                if (tauntedGuests.Contains(guest))
+                    continue;
+
                 guest.GuestInteractionHandler.GetTaunted(Player);
                 tauntedGuests.Add(guest);
             }

@@ -92,6 +92,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
         {
             _gameStartedTime = Time.time;
             _dayAlmostOver = false;
+            StopAllCoroutines();
 
             GameTimeEventManager.Instance.FireDayStartedEvent();
         }
