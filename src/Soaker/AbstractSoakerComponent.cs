@@ -106,7 +106,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker
                 VesselVolume = Mathf.Clamp(VesselVolume + VolumeIncreaseValue, 0, MaxVolume);
 
 
-                if (MonoSingleton<AudioManager>.Instance.AudioFiles.SuperSoakerUseSound.AudioClip != null &&
+                if (MonoSingleton<AudioManager>.Instance.AudioFiles.SuperSoakerReloadSound.AudioClip != null &&
                     !isReloading)
                 {
                     isReloading = true;

@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using PoolPartyPanic.Assets.Scripts.Guest;
 using PoolPartyPanic.Assets.Scripts.Guest.Config;
 using PoolPartyPanic.Assets.Scripts.Guest.State;
+using PoolPartyPanic.Assets.Scripts.Guest.State.States;
 using PoolPartyPanic.Assets.Scripts.Level;
 using PoolPartyPanic.Assets.Scripts.Level.Interactable;
 using PoolPartyPanic.Assets.Scripts.Level.Interactable.Pool;
@@ -244,6 +245,30 @@ namespace PoolPartyPanic.Tests
             Assert.True(Satisfied(Config.Satisfaction.LayDown) >= 3);
             Assert.Equal(3, Regex.Matches(Output, "♪ ParasolClosing").Count);
             Assert.All(sunbeds, sunbed => Assert.Equal(Parasol.ParasolState.Closed, sunbed.Parasol.CurrentState));
+        }
+
+        [Fact]
+        public void AGuestCatchingFireWhileTurningOntoItsSunbedLeavesTheSunbedFree()
+        {
+            LoadLevelTwo();
+            Chances(0f, 0f, 0f, 100f, 0f);
+            PlayUntilAllGuestsAreIn();
+            Guest guest = Guests[0];
+            guest.StateController.OverrideCurrentState(new RestingOnSunbedState(false));
+
+            // Taken, but not yet lain on: the guest is turning to lie down.
+            Sunbed sunbed = null;
+            for (int frame = 0; frame < 900 && sunbed == null; frame++)
+            {
+                Run("wait 0.03");
+                sunbed = Object.FindObjectsOfType<Sunbed>().FirstOrDefault(bed => bed.IsOccupied && bed.Guest == null);
+            }
+            Assert.NotNull(sunbed);
+            guest.HeatController.HeatLevel = 100f;
+            Run("wait 1");
+            Assert.True(guest.IsOnFire);
+            Assert.Null(sunbed.Guest);
+            Assert.False(sunbed.IsOccupied);
         }
 
         [Fact]

@@ -36,6 +36,15 @@ namespace PoolPartyPanic.Tests
         }
 
         [Fact]
+        public void ASceneLoadedByItsBuildIndexOpens()
+        {
+            // What LoadSceneHelper.LoadSceneByIndex does; the build list is Menu, LoadingScene, LevelSelect, the levels.
+            SceneManager.Instance.LoadScene(2);
+            Assert.Contains(Modal + "LevelTitle: Text \"TROPICAL\"", Run("wait 3", "show"));
+            Assert.Contains("Loading level with name 'Scenes/LevelSelect'", Output);
+        }
+
+        [Fact]
         public void SavedProgressShowsStarsSatisfactionAndLocksAndOnlyUnlockedLevelsLoad()
         {
             PlayerPrefs.SetInt("STARSPROG", 1);
@@ -80,6 +89,16 @@ namespace PoolPartyPanic.Tests
             Assert.Contains("Loading level with name 'Scenes/Level/Final_levels/Level_2'", level);
             Assert.Contains("+ LoadingScreen/ProgressBar: Slider", level);
             Assert.Matches(@"Loaded 'Scenes/Level/Final_levels/Level_2' in '[^']+' seconds", level);
+        }
+
+        [Fact]
+        public void NextOrPreviousClickedTwiceDuringTheSlideStopsAtTheLastOrFirstSet()
+        {
+            string desert = Run("click Play", "wait 3", "click NextButton", "click NextButton", "wait 3", "show");
+            Assert.Contains(Modal + "LevelTitle: Text \"DESERT\"", desert);
+            string tropical = Run("click PreviousButton", "click PreviousButton", "wait 3", "show");
+            Assert.Contains(Modal + "LevelTitle: Text \"TROPICAL\"", tropical);
+            Assert.DoesNotContain("Exception", Output);
         }
 
         [Fact]

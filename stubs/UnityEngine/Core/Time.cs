@@ -22,6 +22,11 @@ namespace UnityEngine
             get { return s_InFixedStep ? fixedDeltaTime : s_DeltaTime; }
         }
 
+        public static float unscaledDeltaTime
+        {
+            get { return FrameLength; }
+        }
+
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
         public static float timeScale { get; set; } = 1f;

@@ -25,9 +25,18 @@ namespace UnityEngine.SceneManagement
         }
     }
 
+    public static class SceneUtility
+    {
+        // The scene's "Assets/....unity" path at that place in the build list, or "" when there is none.
+        public static string GetScenePathByBuildIndex(int buildIndex)
+        {
+            return buildIndex >= 0 && buildIndex < SceneManager.s_Paths.Count ? new Scene(SceneManager.s_Paths[buildIndex]).path : "";
+        }
+    }
+
     public static class SceneManager
     {
-        private static readonly List<string> s_Paths = new List<string>();
+        internal static readonly List<string> s_Paths = new List<string>();
         private static readonly Dictionary<string, Action> s_Builders = new Dictionary<string, Action>();
         private static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
         private static Scene s_Active;
@@ -45,11 +54,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene()
         {
             return s_Active;
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return new Scene(s_Paths[index]);
         }
 
         // Takes effect at the end of the current frame (or at the start of the next one when called between frames).

@@ -45,7 +45,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
             }
             guest.name = string.Format("Guest[{0}]", GuestCounter++);
             guest.SetActive(false);
-            _random = new Random();
+            _random = _random ?? new Random();
             _hairMaterial = null;
 
             _suitMaterial = guest.transform.Find("lifeguard_Mesh").gameObject.GetComponent<Renderer>().materials[2];

@@ -24,6 +24,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
                 _config = MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig;
             } else {
                 Log.Error(Log.Regards.Development, "There was no guest assigned to the guestMaterialUpdater");
+                return;
             }
             _colorStepToMiddle = (_config.TemperatureConfig.MiddleColor - _config.TemperatureConfig.CoolColor) / 50;
             _colorStepToHot = (_config.TemperatureConfig.WarmColor - _config.TemperatureConfig.MiddleColor) / 50;

@@ -82,6 +82,9 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
                 case BackgroundMusic.Tropical:
                     StartCoroutine(SwitchAudioClip(AudioFiles.TropicalBackground));
                     break;
+                case BackgroundMusic.Desert:
+                    StartCoroutine(SwitchAudioClip(AudioFiles.DesertBackground));
+                    break;
                 default:
                     Log.Error(Log.Regards.Development, "Missing switch label for music. [{0}]", music);
                     break;
@@ -142,7 +145,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
         {
             while (_sourceMusic.volume > 0.1)
             {
-                _sourceMusic.volume -= AudioFiles.FadeOutTime * Time.fixedDeltaTime;
+                _sourceMusic.volume -= AudioFiles.FadeOutTime * Time.unscaledDeltaTime;
 
                 yield return null;
             }
@@ -154,7 +157,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
             
             while (_sourceMusic.volume < GameManager.Instance.MusicVolume * clipInfo.VolumeMultiplier)
             {
-                _sourceMusic.volume += AudioFiles.FadeOutTime * Time.fixedDeltaTime;
+                _sourceMusic.volume += AudioFiles.FadeOutTime * Time.unscaledDeltaTime;
 
                 yield return null;
             }

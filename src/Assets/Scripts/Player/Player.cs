@@ -113,7 +113,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
             
             if (!PlayerState.IsGrounded && !PlayerState.IsAbovePool)
             {
-                _rigidBody.AddForce(new Vector3(0, Physics.gravity.y * _rigidBody.mass, 0), ForceMode.Acceleration);
+                _rigidBody.AddForce(new Vector3(0, Physics.gravity.y * _rigidBody.mass, 0), ForceMode.Force);
             }
         }
 
@@ -169,6 +169,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
         {
             _playerAnimator.Destroy();
             PlayerState.Destroy();
+            InputController.Destroy();
             if (!MonoSingleton<GameTimeManager>.SingletonIsNull())
                 MonoSingleton<GameTimeManager>.Instance.OnLevelOverEvent -= OnLevelOver;
         }

@@ -87,6 +87,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
             }
             else
             {
+                chair.IsOccupied = false;
                 _guest.Body.isKinematic = false;
                 _guest.Agent.enabled = true;
                 EndState();

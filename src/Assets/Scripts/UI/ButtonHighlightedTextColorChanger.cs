@@ -9,8 +9,8 @@ namespace PoolPartyPanic.Assets.Scripts.UI
 	[RequireComponent(typeof(Button))]
 	public class ButtonHighlightedTextColorChanger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
 	{
-		public Color Normal = new Color(249f, 156f, 30f);
-		public Color Highlight = new Color(38f, 134f, 32f);
+		public Color Normal = Calculator.ConvertRgbaToColor(249f, 156f, 30f, 255f);
+		public Color Highlight = Calculator.ConvertRgbaToColor(38f, 134f, 32f, 255f);
 
 		private Text _text;
 		private bool _selected;

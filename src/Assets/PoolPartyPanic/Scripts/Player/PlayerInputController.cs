@@ -65,6 +65,10 @@ namespace PoolPartyPanic.Assets.Scripts.Player
             {
                 MonoSingleton<GameManager>.Instance.PlayerControlsChangedEvent -= OnPlayerControlsChangedEvent;
             }
+            if (Camera.main != null && Camera.main.GetComponent<CountdownTimer>() != null)
+            {
+                Camera.main.GetComponent<CountdownTimer>().StartEvent -= OnStartEvent;
+            }
         }
     }
 }

@@ -61,7 +61,8 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable
 						return;
 					}
 
-					SaveShader = GetComponent<Renderer>().materials[1].shader;
+					if (SaveShader == null)
+						SaveShader = GetComponent<Renderer>().materials[1].shader;
 					GetComponent<Renderer>().materials[1].shader = Shader.Find("Outlined/Silhouetted Bumped Diffuse");
 					player.Interactions.Interactable = this;
 					return;

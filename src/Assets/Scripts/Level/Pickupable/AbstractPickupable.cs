@@ -162,12 +162,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 			{
 				Transform aura = this.transform.FindChild("AuraIndicator");
 
-				if (aura == null)
-				{
-					return;
-				}
-
-				var halo = aura.GetComponent("Halo") as Behaviour;
+				var halo = aura == null ? null : aura.GetComponent("Halo") as Behaviour;
 
 				if (halo != null)
 				{
@@ -177,7 +172,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 				this.TurningSpeed = this._saveTurningSpeed;
 			}
 
-			this.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+			this.transform.rotation = Quaternion.identity;
 		}
 
 		public virtual void PickUp()
@@ -186,12 +181,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 			this.TurningSpeed = 0f;
 			Transform aura = this.transform.FindChild("AuraIndicator");
 
-			if (aura == null)
-			{
-				return;
-			}
-
-			var halo = aura.GetComponent("Halo") as Behaviour;
+			var halo = aura == null ? null : aura.GetComponent("Halo") as Behaviour;
 			if (halo != null)
 			{
 				halo.enabled = false;

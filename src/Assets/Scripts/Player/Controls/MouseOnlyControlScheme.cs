@@ -187,7 +187,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player.Controls
             RaycastHit hit;
             var mouseHit = Physics.Raycast(mouseRay, out hit, 200, LayerMask.GetMask("Ground"));
             var distance = Vector3.Distance(player.transform.position, hit.point);
-            if (distance > Utils.MonoSingleton<Manager.SceneManager>.Instance.CurrentSceneInfo.PlayerConfig.MouseConfig.ActionToolRadius)
+            if (mouseHit && distance > Utils.MonoSingleton<Manager.SceneManager>.Instance.CurrentSceneInfo.PlayerConfig.MouseConfig.ActionToolRadius)
             {
                 SetCursor(_config.WalkSprite);
                 player.Move();

@@ -135,6 +135,12 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
 
             for (var i = 0; i < indicators; i++)
             {
+                if (guest == null)
+                {
+                    SetSatisfaction(remainingSatisfaction);
+                    break;
+                }
+
                 var guestInWorldPosition = new Vector3(
                     guest.transform.position.x - 1.0f,
                     guest.transform.position.y + 4.0f,
@@ -187,6 +193,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
                 var rect = indicator.indicator.GetComponent<RectTransform>();
                 rect.localPosition += new Vector3(0, IndicatorFlowUpSpeed, 0);
                 yield return new WaitForEndOfFrame();
+                if (!_satisfactionIndicators.Contains(indicator)) yield break;
             }
 
             // move indicator from guest to meter
@@ -198,6 +205,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
                     Face.GetComponent<RectTransform>().position, 0.1f);
 
                 yield return new WaitForEndOfFrame();
+                if (!_satisfactionIndicators.Contains(indicator)) yield break;
             }
 
             // feedback is finished set satisfaction, delete indicator

@@ -338,8 +338,10 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts
             // save the targets and enable the buttons
             SaveTargets();
             
-            _returnToMainMenuButton.interactable = true;
-            _restartLevelButton.interactable = true;
+            if (_returnToMainMenuButton != null)
+                _returnToMainMenuButton.interactable = true;
+            if (_restartLevelButton != null)
+                _restartLevelButton.interactable = true;
         }
 
         private IEnumerator BumpStars()
@@ -379,7 +381,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts
             }
 
             // we play end jingle if all 3 stars are completed!
-            if (_starsCompleted == 3)
+            if (_starsCompleted == 3 && _satisfactionTargetDetails.Completed)
             {
                 MonoSingleton<AudioManager>.Instance.PlaySoundEffect(AudioManager.SoundEffect.FinalBumpedStars);
             }

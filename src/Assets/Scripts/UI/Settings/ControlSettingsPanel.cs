@@ -79,8 +79,14 @@ public class ControlSettingsPanel : MonoBehaviour
 
     private void UpdateSelectedControlScheme()
     {
-        _selectControlSchemeText.text = MonoSingleton<GameManager>.Instance.CurrentControlSchemeInfo.ControlSchemeName;
-        _controlSchemeInfoText.text = MonoSingleton<GameManager>.Instance.CurrentControlSchemeInfo.ControlSchemeExplanation;
+        if (_selectControlSchemeText)
+        {
+            _selectControlSchemeText.text = MonoSingleton<GameManager>.Instance.CurrentControlSchemeInfo.ControlSchemeName;
+        }
+        if (_controlSchemeInfoText)
+        {
+            _controlSchemeInfoText.text = MonoSingleton<GameManager>.Instance.CurrentControlSchemeInfo.ControlSchemeExplanation;
+        }
     }
 
     void OnSettingsResetToDefaultEvent()

@@ -53,6 +53,8 @@ namespace PoolPartyPanic.Assets.Scripts.UI.LevelSelect
 
         public void NextSet()
         {
+            if (_currentLevel >= Levels.Count - 1)
+                return;
             _currentLevel++;
             StartCoroutine(MoveLevelsOutsideScreen(true));
             MonoSingleton<AudioManager>.Instance.PlaySoundEffect(AudioManager.SoundEffect.ButtonNext);
@@ -60,6 +62,8 @@ namespace PoolPartyPanic.Assets.Scripts.UI.LevelSelect
 
         public void PreviousSet()
         {
+            if (_currentLevel <= 0)
+                return;
             _currentLevel--;
             StartCoroutine(MoveLevelsOutsideScreen(false));
             MonoSingleton<AudioManager>.Instance.PlaySoundEffect(AudioManager.SoundEffect.ButtonPrevious);

@@ -53,9 +53,9 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
 
             if (CurrentTimeOfDay >= _currentSceneConfig.DayConfig.DayStopTimeInMinutes)
             {
-                if (OnLevelOverEvent != null && !_isOver)
+                if (!_isOver)
                 {
-                    OnLevelOverEvent();
+                    if (OnLevelOverEvent != null) OnLevelOverEvent();
                     GameTimeEventManager.Instance.FireDayEndedEvent();
                     Log.Info(Log.Regards.Development, "Day ended event was fired");
                 }

@@ -45,7 +45,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
 
         public void LoadScene(int sceneNumber)
         {
-            var sceneName = UnityEngine.SceneManagement.SceneManager.GetSceneAt(sceneNumber).path;
+            var sceneName = SceneUtility.GetScenePathByBuildIndex(sceneNumber);
             LoadScene(sceneName.Replace("Assets/", string.Empty).Replace(".unity", string.Empty));
         }
 

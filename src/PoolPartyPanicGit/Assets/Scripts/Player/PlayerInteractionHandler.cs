@@ -90,7 +90,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
             // Add the default action tool to the player
             if (_playerConfig.DefaultActionToolPrefab != null && RightHand != null)
             {
-                var go = (GameObject)Object.Instantiate(_playerConfig.DefaultActionToolPrefab, Vector3.zero, new Quaternion(90, 0, 0, 0));
+                var go = (GameObject)Object.Instantiate(_playerConfig.DefaultActionToolPrefab, Vector3.zero, Quaternion.Euler(90, 0, 0));
                 go.transform.position = RightHand.transform.position;
                 go.transform.SetParent(RightHand);
                 _actionTool = go.GetComponent<PlayerActionTools.AbstractPlayerActionTool>();

@@ -5,6 +5,8 @@ namespace PoolPartyPanic.Assets.Scripts.Sounds
 {
     public static class AudioClipSelector
     {
+        private static readonly Random _random = new Random();
+
         public static AudioClipInfo ChooseAudioClipToSelect<T>(EventAudioType eventAudioType, List<AudioClipInfo> audioClipInfos, ref T AnimationEventInfo) where T : AnimationEventInfo
         {
             // If we add a null audioclip/list of audioclip, resume the action.
@@ -35,8 +37,7 @@ namespace PoolPartyPanic.Assets.Scripts.Sounds
 
                 case EventAudioType.PlayRandom:
 
-                    var rnd = new System.Random();
-                    var selectedIndex = rnd.Next(0, audioClipInfos.Count);
+                    var selectedIndex = _random.Next(0, audioClipInfos.Count);
                     return audioClipInfos[selectedIndex];
 
                 default:

@@ -79,7 +79,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
 
         }
 
-        private void OnDayEndedEvent()
+        protected void OnDayEndedEvent()
         {
             try
             {
@@ -269,7 +269,12 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
                 }
                 catch
                 {
-                    
+                    if (++breakCounter > 25)
+                    {
+                        StateController.StateFinished(caller, null);
+                        break;
+                    }
+                    continue;
                 }
                 Agent.SetPath(Path);
                 HasFoundPath = true;

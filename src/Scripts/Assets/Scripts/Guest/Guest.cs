@@ -217,6 +217,9 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
 
             if(!MonoSingleton<GuestEventManager>.SingletonIsNull())
                 MonoSingleton<GuestEventManager>.Instance.GuestGetsSatisfiedEvent -= OnSatisfactionFired;
+
+            if(!MonoSingleton<GameTimeEventManager>.SingletonIsNull())
+                MonoSingleton<GameTimeEventManager>.Instance.DayEndedEvent -= OnDayEndedEvent;
         }
     }
 }

@@ -49,19 +49,19 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
             switch (TargetCompletionType)
             {
                 case TargetCompletionType.HAVE_LESS_THAN:
-                    if (_totalTimeUsed < Amount) { CompleteTarget(); } else { FailTarget(); }
+                    if (GetCurrentValue() < Amount) { CompleteTarget(); } else { FailTarget(); }
                     break;
                 case TargetCompletionType.HAVE_MORE_THAN:
-                    if (_totalTimeUsed > Amount) { CompleteTarget(); } else { FailTarget(); }
+                    if (GetCurrentValue() > Amount) { CompleteTarget(); } else { FailTarget(); }
                     break;
                 case TargetCompletionType.HAVE_EXACTLY:
-                    if (Math.Abs(_totalTimeUsed - Amount) < _floatPrecision) { CompleteTarget(); } else { FailTarget(); }
+                    if (Math.Abs(GetCurrentValue() - Amount) < _floatPrecision) { CompleteTarget(); } else { FailTarget(); }
                     break;
                 case TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT:
-                    if (_totalTimeUsed >= Amount) { CompleteTarget(); } else { FailTarget(); }
+                    if (GetCurrentValue() >= Amount) { CompleteTarget(); } else { FailTarget(); }
                     break;
                 case TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT:
-                    if (_totalTimeUsed <= Amount) { CompleteTarget(); } else { FailTarget(); }
+                    if (GetCurrentValue() <= Amount) { CompleteTarget(); } else { FailTarget(); }
                     break;
             }
 

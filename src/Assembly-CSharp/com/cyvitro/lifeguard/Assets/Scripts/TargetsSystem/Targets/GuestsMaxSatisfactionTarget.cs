@@ -84,6 +84,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
                         else if (_guestsMaxSatisfaction > Amount)
                         {
                             CantBeCompletedAnymore = true;
+                            FailTarget();
                         }
                     }
                     break;
