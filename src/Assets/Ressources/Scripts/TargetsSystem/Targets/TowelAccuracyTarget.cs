@@ -38,24 +38,24 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
 
         public override bool CheckTargetCompleted()
         {
-            _towelAccuracy = _towelTimesUsed == 0 ? 0f : ((float)_guestsHitTotal / (float)_towelTimesUsed) * 100;
+            _towelAccuracy = ((float)_guestsHitTotal / (float)_towelTimesUsed) * 100;
 
             switch (TargetCompletionType)
             {
                 case TargetCompletionType.HAVE_LESS_THAN:
-                    if (_towelAccuracy < Amount) { CompleteTarget(); } else { FailTarget(); }
+                    if (GetCurrentValue() < Amount) { CompleteTarget(); } else { FailTarget(); }
                     break;
                 case TargetCompletionType.HAVE_MORE_THAN:
-                    if (_towelAccuracy > Amount) { CompleteTarget(); } else { FailTarget(); }
+                    if (GetCurrentValue() > Amount) { CompleteTarget(); } else { FailTarget(); }
                     break;
                 case TargetCompletionType.HAVE_EXACTLY:
-                    if (Math.Abs(_towelAccuracy - Amount) < _floatPrecision) { CompleteTarget(); } else { FailTarget(); }
+                    if (Math.Abs(GetCurrentValue() - Amount) < _floatPrecision) { CompleteTarget(); } else { FailTarget(); }
                     break;
                 case TargetCompletionType.HAVE_MINIMUM_INCLUDING_AMOUNT:
-                    if (_towelAccuracy >= Amount) { CompleteTarget(); } else { FailTarget(); }
+                    if (GetCurrentValue() >= Amount) { CompleteTarget(); } else { FailTarget(); }
                     break;
                 case TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT:
-                    if (_towelAccuracy <= Amount) { CompleteTarget(); } else { FailTarget(); }
+                    if (GetCurrentValue() <= Amount) { CompleteTarget(); } else { FailTarget(); }
                     break;
             }
 
