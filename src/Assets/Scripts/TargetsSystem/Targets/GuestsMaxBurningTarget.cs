@@ -96,8 +96,10 @@ namespace PoolPartyPanic.Assets.Scripts.TargetsSystem.Targets
                         else
                         {
                             if (_guestsMaxBurning > Amount)
+                            {
                                 CantBeCompletedAnymore = true;
-                            FailTarget();
+                                FailTarget();
+                            }
                         }
                     }
                     break;
