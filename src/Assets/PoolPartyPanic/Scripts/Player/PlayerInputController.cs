@@ -10,6 +10,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
     public class PlayerInputController : IDestroyable
     {        
         private readonly Player _player;
+        private readonly CountdownTimer _countdownTimer;
         public IControlStrategy ControlStrategy { get; private set; }
 
         public bool CheckInput;
@@ -20,7 +21,8 @@ namespace PoolPartyPanic.Assets.Scripts.Player
             
             SetPlayerControlScheme(MonoSingleton<GameManager>.Instance.CurrentControlSchemeInfo.ControlScheme);
             MonoSingleton<GameManager>.Instance.PlayerControlsChangedEvent += OnPlayerControlsChangedEvent;
-            Camera.main.GetComponent<CountdownTimer>().StartEvent += OnStartEvent;
+            _countdownTimer = Camera.main.GetComponent<CountdownTimer>();
+            _countdownTimer.StartEvent += OnStartEvent;
         }
 
         private void OnStartEvent()
@@ -65,9 +67,9 @@ namespace PoolPartyPanic.Assets.Scripts.Player
             {
                 MonoSingleton<GameManager>.Instance.PlayerControlsChangedEvent -= OnPlayerControlsChangedEvent;
             }
-            if (Camera.main != null && Camera.main.GetComponent<CountdownTimer>() != null)
+            if (_countdownTimer != null)
             {
-                Camera.main.GetComponent<CountdownTimer>().StartEvent -= OnStartEvent;
+                _countdownTimer.StartEvent -= OnStartEvent;
             }
         }
     }
