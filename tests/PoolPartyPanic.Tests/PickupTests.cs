@@ -37,6 +37,8 @@ namespace PoolPartyPanic.Tests
         /// <summary>Level 2 through the level select, its targets panel closed and the countdown over.</summary>
         private void Play(bool keyboard)
         {
+            // The same guest states and rolls on every run.
+            UnityEngine.Random.InitState(2);
             if (keyboard)
             {
                 Run("click Settings", "click ControlSchemeRight", "click Back");
