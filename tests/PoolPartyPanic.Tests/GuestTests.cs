@@ -339,7 +339,7 @@ namespace PoolPartyPanic.Tests
             int[] picked = new int[5];
             for (int i = 0; i < 11000; i++)
             {
-                picked[Calculator.ChoosrandomNumber(Random.Range(0f, 110f), chances)]++;
+                picked[Calculator.ChooseWeightedIndex(Random.Range(0f, 110f), chances)]++;
             }
             Assert.InRange(picked[0], 850, 1150);
             Assert.InRange(picked[1], 4200, 4800);

@@ -59,7 +59,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
                 DetermineHat();
                 DetermineFacialHair();
             }
-            attachScriptTo(guest);
+            CheckGuestScript(guest);
 
             return guest;
         }
@@ -152,7 +152,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
             }
         }
 
-        private void attachScriptTo(GameObject gameObject)
+        private void CheckGuestScript(GameObject gameObject)
         {
             Guest guestClass = gameObject.GetComponent<Guest>();
             if (guestClass == null)

@@ -49,16 +49,16 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
 
             if (Guest.HasSunscreen)
             {
-                UpdateEmission();
+                FadeSunscreen();
             }
         }
 
-        private void UpdateEmission()
+        private void FadeSunscreen()
         {
             float alpha = 1f - (Time.time - Guest.StartSunscreen) / Guest.SecondsSunscreen;
-            Color curre = _guestMaterialSuncream.color;
-            curre.a = alpha;
-            _guestMaterialSuncream.color = curre;
+            Color sunscreenColor = _guestMaterialSuncream.color;
+            sunscreenColor.a = alpha;
+            _guestMaterialSuncream.color = sunscreenColor;
         }
     }
 }

@@ -79,10 +79,10 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
                 var totalMinutesInDay = _currentSceneConfig.DayConfig.DayStopTimeInMinutes -
                                         _currentSceneConfig.DayConfig.DayStartTimeInMinutes;
 
-                var gameMinutesPerFixedUpdate = (float)totalMinutesInDay /
+                var gameMinutesPerSecond = (float)totalMinutesInDay /
                                                 _currentSceneConfig.DayConfig.GameplayDurationInSeconds;
 
-                var minutesAddedInSingleFixedUpdate = Time.fixedDeltaTime * gameMinutesPerFixedUpdate;
+                var minutesAddedInSingleFixedUpdate = Time.fixedDeltaTime * gameMinutesPerSecond;
 
                 CurrentTimeOfDay += minutesAddedInSingleFixedUpdate;
             }
@@ -107,11 +107,11 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
 
         public IEnumerator StartFinalCountDown()
         {
-            var j = 0;
+            var tickCount = 0;
             while (!(_gameStartedTime + _currentSceneConfig.DayConfig.GameplayDurationInSeconds < Time.time + 4))
             {
                 yield return new WaitUntil(() => !GameManager.Instance.Paused);
-                AudioManager.Instance.PlaySoundEffect(j++ % 2 == 0
+                AudioManager.Instance.PlaySoundEffect(tickCount++ % 2 == 0
                     ? AudioManager.SoundEffect.CountDownTick
                     : AudioManager.SoundEffect.CountDownTock);
                 yield return new WaitForSeconds(.5f);
@@ -120,7 +120,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
             while (!(_gameStartedTime + _currentSceneConfig.DayConfig.GameplayDurationInSeconds < Time.time + 1.75))
             {
                 yield return new WaitUntil(() => !GameManager.Instance.Paused);
-                AudioManager.Instance.PlaySoundEffect(j++ % 2 == 0
+                AudioManager.Instance.PlaySoundEffect(tickCount++ % 2 == 0
                     ? AudioManager.SoundEffect.CountDownTick
                     : AudioManager.SoundEffect.CountDownTock);
                 yield return new WaitForSeconds(.25f);
@@ -129,7 +129,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
             while (!(_gameStartedTime + _currentSceneConfig.DayConfig.GameplayDurationInSeconds < Time.time + .1))
             {
                 yield return new WaitUntil(() => !GameManager.Instance.Paused);
-                AudioManager.Instance.PlaySoundEffect(j++ % 2 == 0
+                AudioManager.Instance.PlaySoundEffect(tickCount++ % 2 == 0
                     ? AudioManager.SoundEffect.CountDownTick
                     : AudioManager.SoundEffect.CountDownTock);
                 yield return new WaitForSeconds(.1f);

@@ -14,7 +14,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
         public GuestFactory Factory;
         private List<Transform> _spawnpoints;
 
-        private float _currentTime;
+        private float _lastSpawnTime;
         private int _changeToSpawn;
 
         private GuestManager()
@@ -41,7 +41,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
         private void Start()
         {
             Log.Info(Log.Regards.Development, "The {0} has been created", this);
-            _currentTime = Time.time;
+            _lastSpawnTime = Time.time;
         }
 
         private void OnGuestEntersParkEvent(Guest.Guest guest, Entrance entrance)
@@ -61,7 +61,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
                 return;
             }
 
-            if (!(_currentTime + SceneManager.Instance.CurrentSceneInfo.SpawnerConfig.SpawningDelay < Time.time))
+            if (!(_lastSpawnTime + SceneManager.Instance.CurrentSceneInfo.SpawnerConfig.SpawningDelay < Time.time))
             {
                 return;
             }
@@ -70,7 +70,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
             {
                 SpawnGuest();
                 _changeToSpawn = 0;
-                _currentTime = Time.time;
+                _lastSpawnTime = Time.time;
             }
         }
 

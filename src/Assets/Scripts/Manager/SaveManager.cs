@@ -49,9 +49,9 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
             PlayerPrefs.SetFloat(key, value);
         }
 
-        public float GetFloat(string key, float value = 0f)
+        public float GetFloat(string key, float defaultValue = 0f)
         {
-            return PlayerPrefs.GetFloat(key, value);
+            return PlayerPrefs.GetFloat(key, defaultValue);
         }
 
         public void SaveInteger(string key, int value)
@@ -59,9 +59,9 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
             PlayerPrefs.SetInt(key, value);
         }
 
-        public int GetInteger(string key, int value = 0)
+        public int GetInteger(string key, int defaultValue = 0)
         {
-            return PlayerPrefs.GetInt(key, value);
+            return PlayerPrefs.GetInt(key, defaultValue);
         }
 
         public void SaveString(string key, string value)
@@ -69,9 +69,9 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
             PlayerPrefs.SetString(key, value);
         }
 
-        public string GetString(string key, string value = "")
+        public string GetString(string key, string defaultValue = "")
         {
-            return PlayerPrefs.GetString(key, value);
+            return PlayerPrefs.GetString(key, defaultValue);
         }
 
         public void SaveBoolean(string key, bool value)
@@ -79,9 +79,9 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
             PlayerPrefs.SetInt(key, value ? 1 : 0);
         }
 
-        public bool GetBoolean(string key, bool value = false)
+        public bool GetBoolean(string key, bool defaultValue = false)
         {
-            return PlayerPrefs.GetInt(key, value ? 1 : 0) == 1;
+            return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1;
         }
     }
 }

@@ -107,8 +107,8 @@ namespace PoolPartyPanic.Assets.Scripts.Player
                 float moveSpeed = _config.MovementSpeed * Time.fixedDeltaTime;
                 moveSpeed = Interactions.PlayerIsInPool ? moveSpeed * _config.InWaterMultiplier : moveSpeed;
                 // Use transform.Translate for directional movement
-                Vector3 newPosition = new Vector3(0, 0, moveSpeed);
-                transform.Translate(newPosition, Space.Self);
+                Vector3 translation = new Vector3(0, 0, moveSpeed);
+                transform.Translate(translation, Space.Self);
             }
             
             if (!PlayerState.IsGrounded && !PlayerState.IsAbovePool)

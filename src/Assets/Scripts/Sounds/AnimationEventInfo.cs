@@ -7,6 +7,6 @@ namespace PoolPartyPanic.Assets.Scripts.Sounds
     {
         public EventAudioType EventAudioType;
         public List<AudioClipInfo> AudioClipInfos;
-        public int LastAudioClipPlayer { set; get; } = -1;
+        public int LastPlayedClipIndex { set; get; } = -1;
     }
 }

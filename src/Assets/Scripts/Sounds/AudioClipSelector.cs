@@ -7,7 +7,7 @@ namespace PoolPartyPanic.Assets.Scripts.Sounds
     {
         private static readonly Random _random = new Random();
 
-        public static AudioClipInfo ChooseAudioClipToSelect<T>(EventAudioType eventAudioType, List<AudioClipInfo> audioClipInfos, ref T AnimationEventInfo) where T : AnimationEventInfo
+        public static AudioClipInfo ChooseAudioClipToSelect<T>(EventAudioType eventAudioType, List<AudioClipInfo> audioClipInfos, ref T animationEventInfo) where T : AnimationEventInfo
         {
             // If we add a null audioclip/list of audioclip, resume the action.
             if (audioClipInfos == null || audioClipInfos.Count == 0)
@@ -24,16 +24,16 @@ namespace PoolPartyPanic.Assets.Scripts.Sounds
 
                 case EventAudioType.PlayInOrder:
 
-                    if (AnimationEventInfo.LastAudioClipPlayer + 1 > audioClipInfos.Count - 1)
+                    if (animationEventInfo.LastPlayedClipIndex + 1 > audioClipInfos.Count - 1)
                     {
-                        AnimationEventInfo.LastAudioClipPlayer = 0;
+                        animationEventInfo.LastPlayedClipIndex = 0;
                     }
                     else
                     {
-                        AnimationEventInfo.LastAudioClipPlayer++;
+                        animationEventInfo.LastPlayedClipIndex++;
                     }
 
-                    return audioClipInfos[AnimationEventInfo.LastAudioClipPlayer];
+                    return audioClipInfos[animationEventInfo.LastPlayedClipIndex];
 
                 case EventAudioType.PlayRandom:
 

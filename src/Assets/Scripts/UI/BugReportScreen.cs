@@ -47,10 +47,10 @@ namespace PoolPartyPanic.Assets.Scripts.UI
 
                     EmailSender.Send(_reasonField.text, _descriptionField.text, (sender, args) =>
                     {
-                        var success = args.Cancelled || args.Error != null
+                        var message = args.Cancelled || args.Error != null
                             ? "Email not sent: " + args.Error
                             : "Email successfully sent.";
-                        print(success);
+                        print(message);
 
 
                         if (args.Cancelled == false && args.Error == null)
@@ -78,18 +78,18 @@ namespace PoolPartyPanic.Assets.Scripts.UI
         {
             if (_success)
             {
-                ActivateMailForm(true);
+                ResetMailForm(true);
                 _success = false;
             }
 
             if (_reset)
             {
-                ActivateMailForm(false);
+                ResetMailForm(false);
                 _reset = false;
             }
         }
 
-        private void ActivateMailForm(bool successNotification)
+        private void ResetMailForm(bool successNotification)
         {
             _reasonField.text = string.Empty;
             _descriptionField.text = string.Empty;

@@ -29,7 +29,7 @@ namespace PoolPartyPanic.Assets.Scripts.Utils
         /// <summary>
         /// Returns the index of the chance in which <paramref name="roll"/> (0 up to the sum of the chances) falls
         /// </summary>
-        public static int ChoosrandomNumber(float roll, float[] chances)
+        public static int ChooseWeightedIndex(float roll, float[] chances)
         {
             float cumulative = 0f;
             int lastPossible = 0;

@@ -28,12 +28,12 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Config
         public PlayerConfig PlayerConfig;
         public DayConfig DayConfig;
         
-        public List<Entrance> Entrance { get; set; }
+        public List<Entrance> Entrances { get; set; }
 
         private void Awake()
         {
             MonoSingleton<SceneManager>.Instance.CurrentSceneInfo = this;
-            Entrance = new List<Entrance>(GetComponents<Entrance>());
+            Entrances = new List<Entrance>(GetComponents<Entrance>());
 
             MonoSingleton<GuestManager>.Instance.SpawningEnabled =
                 SpawnerConfig.SpawningEnabled;

@@ -93,9 +93,9 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 			}
 
 			MonoSingleton<PoolPartyPanic.Assets.Scripts.Manager.Event.PlayerEventManager>.Instance.FirePlayerEnteredPickupTriggerEvent(player, this);
-			var interactable = playerInteractionHandler.PickupablePickUp;
+			var pickupable = playerInteractionHandler.PickupablePickUp;
 
-			if ((interactable == null || interactable.IsPickedUp) && this.CanBePickedUp)
+			if ((pickupable == null || pickupable.IsPickedUp) && this.CanBePickedUp)
 			{
 				playerInteractionHandler.PickupablePickUp = this;
 			}
@@ -123,9 +123,9 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable
 			}
 
 			MonoSingleton<PoolPartyPanic.Assets.Scripts.Manager.Event.PlayerEventManager>.Instance.FirePlayerLeavesPickupableTriggerEvent(player, this);
-			var interactable = playerInteractionHandler.PickupablePickUp;
+			var pickupable = playerInteractionHandler.PickupablePickUp;
 
-			if (interactable == this)
+			if (pickupable == this)
 			{
 				playerInteractionHandler.PickupablePickUp = playerInteractionHandler.CurrentPickup;
 			}

@@ -16,19 +16,19 @@ namespace PoolPartyPanic.Assets.Scripts.Player.PlayerActionTools
             HashSet<Guest.Guest> hitGuests = new HashSet<Guest.Guest>();
             for (int i = 0; i < Angle; i++)
             {
-                var transform1 = Player.transform;
-                Vector3 rayOriginOffset = transform1.position;
+                var playerTransform = Player.transform;
+                Vector3 rayOriginOffset = playerTransform.position;
                 
                 // Define the ray offset to target the knees of the guest
-                Vector3 rayLocalOffset = transform1.TransformVector(new Vector3(Angle * 0.005f, -1f, 0f));
+                Vector3 rayLocalOffset = playerTransform.TransformVector(new Vector3(Angle * 0.005f, -1f, 0f));
                 
-                Vector3 rayIndividualOffset = transform1.TransformVector(new Vector3(i * 0.01f, 0f, -0.1f));
+                Vector3 rayIndividualOffset = playerTransform.TransformVector(new Vector3(i * 0.01f, 0f, -0.1f));
                 
                 // Calculate the ray origin with the vertical offset
-                Vector3 rayOrigin = rayOriginOffset - rayLocalOffset + transform1.forward + rayIndividualOffset;
+                Vector3 rayOrigin = rayOriginOffset - rayLocalOffset + playerTransform.forward + rayIndividualOffset;
                 
                 // Calculate the ray target from the modified origin
-                Vector3 rayTarget = rayOriginOffset - rayLocalOffset + transform1.forward * Distance + rayIndividualOffset;
+                Vector3 rayTarget = rayOriginOffset - rayLocalOffset + playerTransform.forward * Distance + rayIndividualOffset;
                 
                 bool hitSomething = false;
                 if (Physics.Linecast(rayOrigin, rayTarget, out RaycastHit hit) && !hit.collider.isTrigger)

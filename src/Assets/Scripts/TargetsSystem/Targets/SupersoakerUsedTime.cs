@@ -15,7 +15,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
 {
     public class SupersoakerUsedTime : BaseTarget
     {
-        private float _startedUsingPickup;
+        private float _startedUsingPickupTime;
         private bool _isBeingUsed;
         private float _totalTimeUsed;
 
@@ -30,7 +30,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
         {
             if (pickup is SuperSoaker)
             {
-                _startedUsingPickup = Time.time;
+                _startedUsingPickupTime = Time.time;
                 _isBeingUsed = true;
             }
         }
@@ -39,7 +39,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
         {
             if (pickup is SuperSoaker)
             {
-                _totalTimeUsed += Time.time - _startedUsingPickup;
+                _totalTimeUsed += Time.time - _startedUsingPickupTime;
                 _isBeingUsed = false;
             }
         }
@@ -76,7 +76,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
             }
             else
             {
-                return _totalTimeUsed + (Time.time - _startedUsingPickup);
+                return _totalTimeUsed + (Time.time - _startedUsingPickupTime);
             }
         }
 

@@ -24,7 +24,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
 		[SerializeField]
 		[Header("Alarm Tool")]
 		private Image _alarmTimer;
-		private float _alarmTimeTimer;
+		private float _alarmUsedTime;
 
 		private Dictionary<AbstractPickupable.PickupableType, Sprite> _icons;
 		private AbstractPickupable _currentItem;
@@ -42,7 +42,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
 
 		private void OnPlayerUsesAlarmToolEvent(Player.Player player, AbstractPlayerAlarmTool alarmTool)
 		{
-			this._alarmTimeTimer = Time.time;
+			this._alarmUsedTime = Time.time;
 		}
 
 		private void LoadIcons()
@@ -107,7 +107,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
 
 		private void ShowTimer()
 		{
-			var time =  this._alarmTimeTimer - Time.time;
+			var time =  this._alarmUsedTime - Time.time;
 			time += SceneManager.Instance.CurrentSceneInfo.PlayerConfig.AlarmToolWaitTime;
 			if (time > 0)
 			{

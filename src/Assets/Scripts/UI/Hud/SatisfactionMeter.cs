@@ -131,9 +131,9 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
         private IEnumerator SpawnFeedbackIndicators(Guest.Guest guest, float satisfaction)
         {
             var remainingSatisfaction = satisfaction;
-            var indicators = Mathf.CeilToInt(Mathf.Abs(satisfaction / 0.05f));
+            var indicatorCount = Mathf.CeilToInt(Mathf.Abs(satisfaction / 0.05f));
 
-            for (var i = 0; i < indicators; i++)
+            for (var i = 0; i < indicatorCount; i++)
             {
                 if (guest == null)
                 {
@@ -171,12 +171,12 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
                 var satisfactionIndicator = new SatisfactionIndicator
                 {
                     indicator = indicator,
-                    statisfaciton = satisfaction / indicators
+                    statisfaciton = satisfaction / indicatorCount
                 };
                 StartCoroutine(MoveFeedbackIndicator(satisfactionIndicator));
 
                 // reduce remaining satisfaction
-                remainingSatisfaction -= satisfaction / indicators;
+                remainingSatisfaction -= satisfaction / indicatorCount;
 
                 yield return new WaitForSeconds(0.5f);
             }

@@ -74,10 +74,10 @@ namespace PoolPartyPanic.Assets.Scripts.UI.PauseScreenScripts
                 case PauseMenuScreen.MainScreen:
                     if (_mainScreenPanel != null)
                     {
-                        var pauseMenuScreen1 = _mainScreenPanel.GetComponent<PauseMenuMainScreen>();
-                        if (pauseMenuScreen1 != null)
+                        var mainScreen = _mainScreenPanel.GetComponent<PauseMenuMainScreen>();
+                        if (mainScreen != null)
                         {
-                            pauseMenuScreen1.UpdateTargets();
+                            mainScreen.UpdateTargets();
                         }
                         _currentScreenGO = _mainScreenPanel;
                     }

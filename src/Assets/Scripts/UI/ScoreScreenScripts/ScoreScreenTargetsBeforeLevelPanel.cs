@@ -70,11 +70,11 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts
             if (satisfactionInfoText != null)
             {
                 Regex amountRegex = new Regex("(?i){amount}");
-                int currentAmount = Mathf.FloorToInt(satisfactionTarget.Amount);
+                int amount = Mathf.FloorToInt(satisfactionTarget.Amount);
                 if (satisfactionInfoText != null)
                 {
                     satisfactionInfoText.text = satisfactionTarget.Description == null || satisfactionTarget.Description.Equals(string.Empty) ? string.Empty : satisfactionTarget.Description;
-                    satisfactionInfoText.text = amountRegex.Replace(satisfactionInfoText.text, currentAmount.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    satisfactionInfoText.text = amountRegex.Replace(satisfactionInfoText.text, amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
         }

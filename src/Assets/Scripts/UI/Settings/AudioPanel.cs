@@ -17,13 +17,13 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Settings
 
         private void Start()
         {
-            GameManager gameConfig = GameManager.Instance;
+            GameManager gameManager = GameManager.Instance;
             if (_sfxSlider)
             {
                 _sfxSlider.minValue = 0;
                 _sfxSlider.maxValue = 1;
                 _sfxSlider.wholeNumbers = false;
-                _sfxSlider.value = gameConfig.SfxVolume;
+                _sfxSlider.value = gameManager.SfxVolume;
                 _sfxSlider.onValueChanged.AddListener(OnSfxVolumeChanged);
             }
             if (_musicSlider)
@@ -31,7 +31,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Settings
                 _musicSlider.minValue = 0;
                 _musicSlider.maxValue = 1;
                 _musicSlider.wholeNumbers = false;
-                _musicSlider.value = gameConfig.MusicVolume;
+                _musicSlider.value = gameManager.MusicVolume;
                 _musicSlider.onValueChanged.AddListener(OnMusicVolumeChanged);
             }
             if (_settingsPanel)

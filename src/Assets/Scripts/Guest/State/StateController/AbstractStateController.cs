@@ -62,7 +62,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.StateController
             };
 
             var roll = Random.Range(0f, total);
-            var choiceIndex = Calculator.ChoosrandomNumber(roll, chances);
+            var choiceIndex = Calculator.ChooseWeightedIndex(roll, chances);
             return (GuestStates)choiceIndex;
         }
 

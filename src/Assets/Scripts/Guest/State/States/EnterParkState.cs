@@ -17,7 +17,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
             Entrance targetEntrance = null;
             try
             {
-                var entrances = MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.Entrance;
+                var entrances = MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.Entrances;
                 var targetIsSet = false;
                 var breakCounter = 0;
                 while (!targetIsSet)

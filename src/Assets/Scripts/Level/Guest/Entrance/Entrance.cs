@@ -14,12 +14,12 @@ namespace PoolPartyPanic.Assets.Scripts.Level
         {
             // Registering this in the array
             if (!MonoSingleton<SceneManager>.Instance
-                                            .CurrentSceneInfo.Entrance
+                                            .CurrentSceneInfo.Entrances
                                             .Contains(this))
             {
                 MonoSingleton<SceneManager>.Instance
                                            .CurrentSceneInfo
-                                           .Entrance.Add(this);
+                                           .Entrances.Add(this);
             }
         }
 
@@ -52,11 +52,11 @@ namespace PoolPartyPanic.Assets.Scripts.Level
 
             // Reserting all walk positions
             int i = 0;
-            foreach (Guest.Guest guest1 in GuestsInLine)
+            foreach (Guest.Guest queuedGuest in GuestsInLine)
             {
-                if (guest1.Agent.enabled)
+                if (queuedGuest.Agent.enabled)
                 {
-                    guest1.Agent.SetDestination(transform.position +
+                    queuedGuest.Agent.SetDestination(transform.position +
                                                 -transform.forward * i * 3);
                 }
 

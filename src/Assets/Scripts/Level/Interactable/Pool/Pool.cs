@@ -112,14 +112,14 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Interactable.Pool
 
             if (other.CompareTag("Player"))
             {
-                PlayerInteractionHandler player =
+                PlayerInteractionHandler playerInteractions =
                     other.gameObject
                          .GetComponent<Player.Player>()
                          .Interactions;
-                if (player != null)
+                if (playerInteractions != null)
                 {
-                    player.PlayerIsInPool = true;
-                    player.CurrentPool = this;
+                    playerInteractions.PlayerIsInPool = true;
+                    playerInteractions.CurrentPool = this;
                     MonoSingleton<PlayerEventManager>.Instance
                                                      .FirePlayerEnteredPoolEvent(
                                                          other.gameObject

@@ -78,7 +78,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Bucket
 				return;
 			}
 
-			EmitParticle();
+			HideIce();
 			this._isEmpty = true;
 
 			if (MonoSingleton<AudioManager>.Instance.AudioFiles.IceBucketUseSound.AudioClip != null)
@@ -126,7 +126,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Bucket
 			              }, false);
 		}
 
-		private void EmitParticle()
+		private void HideIce()
 		{
 			this.transform.GetChild(1).GetComponent<MeshRenderer>().enabled = false;
 		}
