@@ -23,7 +23,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
             if (_guest == null)
             {
                 Log.Error(Log.Regards.Development, "The guest component was not available when {0} started.",
-                    new object[] {this});
+                    this);
                 return;
             }
 

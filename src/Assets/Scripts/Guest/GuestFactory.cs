@@ -91,7 +91,6 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
                 {
                     
                     GameObject haircut =
-                        (GameObject)
                         Instantiate(Haircuts[_random.Next(Haircuts.Count)], _head, false);
 
                     haircut.transform.localPosition = hairOffset;
@@ -112,7 +111,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
             {
                 if (Hats.Count > 0)
                 {
-                    GameObject hat = (GameObject)
+                    GameObject hat =
                         Instantiate(Hats[_random.Next(Hats.Count)], _head, false);
 
                     hat.transform.localPosition = hatOffset;
@@ -133,7 +132,6 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
                 if (Facialhair.Count > 0)
                 {
                     GameObject facialhair =
-                        (GameObject)
                         Instantiate(Facialhair[_random.Next(Facialhair.Count)], _head, false);
 
                     facialhair.transform.localPosition = facialHairOffset;

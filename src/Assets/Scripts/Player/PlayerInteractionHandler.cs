@@ -90,8 +90,8 @@ namespace PoolPartyPanic.Assets.Scripts.Player
             // Add the default action tool to the player
             if (_playerConfig.DefaultActionToolPrefab != null && RightHand != null)
             {
-                var go = (GameObject)Object.Instantiate(_playerConfig.DefaultActionToolPrefab, Vector3.zero, Quaternion.Euler(90, 0, 0));
-                go.transform.position = RightHand.transform.position;
+                var go = Object.Instantiate(_playerConfig.DefaultActionToolPrefab, Vector3.zero, Quaternion.Euler(90, 0, 0));
+                go.transform.position = RightHand.position;
                 go.transform.SetParent(RightHand);
                 _actionTool = go.GetComponent<PlayerActionTools.AbstractPlayerActionTool>();
             }
@@ -99,7 +99,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
             // Add the default alarm tool to the player
             if (_playerConfig.DefaultAlarmToolPrefab != null)
             {
-                var go = (GameObject)Object.Instantiate(_playerConfig.DefaultAlarmToolPrefab, _body.position, _body.transform.rotation);
+                var go = Object.Instantiate(_playerConfig.DefaultAlarmToolPrefab, _body.position, _body.rotation);
                 go.transform.SetParent(_body);
                 AlarmTool = go.GetComponent<PlayerAlarmTools.AbstractPlayerAlarmTool>();
             }

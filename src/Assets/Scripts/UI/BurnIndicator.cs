@@ -30,8 +30,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI
 		{
 			Log.Warn(
 				Log.Regards.Design,
-				"BurnIndicators are still used in this level. They should be removed",
-				new object[0]);
+				"BurnIndicators are still used in this level. They should be removed");
 
 			if (Camera.main)
 			{
@@ -102,7 +101,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI
 		private void HandleIndicationUpdate(Guest guest, RectTransform indicator)
 		{
 			// Cache the indicator's gameObject
-			var indicatorObject = indicator.transform.gameObject;
+			var indicatorObject = indicator.gameObject;
 
 			if (this.OutOfView(guest) && guest.IsOnFire)
 			{

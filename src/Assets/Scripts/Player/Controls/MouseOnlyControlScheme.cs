@@ -41,7 +41,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player.Controls
             UpdateCursor(player);
             
             // Start moving
-            var shouldMove = CheckMouseOutsideActionToolRadius(player, mouseRay);
+            CheckMouseOutsideActionToolRadius(player, mouseRay);
             
             // Check mouse on pick-up bucket
             if (CheckMouseOnPickupable(player, mouseRay))

@@ -38,7 +38,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
 
         public override bool CheckTargetCompleted()
         {
-            _towelAccuracy = ((float)_guestsHitTotal / (float)_towelTimesUsed) * 100;
+            _towelAccuracy = ((float)_guestsHitTotal / _towelTimesUsed) * 100;
 
             switch (TargetCompletionType)
             {

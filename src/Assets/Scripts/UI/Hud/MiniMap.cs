@@ -45,7 +45,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
             rect.Rotate(new Vector3(0, 0, rotation));
             _min = new Vector2(LowerBound.position.x, LowerBound.position.z);
             _max = new Vector2(UpperBound.position.x, UpperBound.position.z);
-            _mapSize = new Vector2(MapRect.sizeDelta.x, MapRect.sizeDelta.y);
+            _mapSize = MapRect.sizeDelta;
             _guestDots = new Dictionary<Guest.Guest, RectTransform>();
             _dotsBin = new List<Guest.Guest>();
         }
@@ -154,8 +154,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
             Player.Player player = GameManager.Instance.Player;
             if (player != null)
             {
-                var position = player.transform.position;
-                UpdatePosition(position, PlayerDot);
+                UpdatePosition(player.transform.position, PlayerDot);
             }
         }
 
@@ -163,7 +162,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
         {
             foreach (var guest in _dotsBin)
             {
-                var dot = _guestDots[guest].transform.gameObject;
+                var dot = _guestDots[guest].gameObject;
                 _guestDots.Remove(guest);
                 Destroy(dot);
             }

@@ -210,7 +210,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
 
             // feedback is finished set satisfaction, delete indicator
             _satisfactionIndicators.Remove(indicator);
-            Destroy(indicator.indicator.GetComponent<RectTransform>().gameObject);
+            Destroy(indicator.indicator);
 
             SetSatisfaction(indicator.statisfaciton);
 

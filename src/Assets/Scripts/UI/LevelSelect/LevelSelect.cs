@@ -107,7 +107,6 @@ namespace PoolPartyPanic.Assets.Scripts.UI.LevelSelect
             var rotation = LevelModelObject.transform.rotation;
             Destroy(LevelModelObject);
             LevelModelObject =
-                (GameObject)
                     Instantiate(Levels[_currentLevel].Model, position, rotation);
         }
 

@@ -61,9 +61,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.PauseScreenScripts
         /// <param name="pauseMenuScreen">The screen to switch to</param>
         public void SwitchScreen(int pauseMenuScreen)
         {
-            var newScreen = (PauseMenuScreen)pauseMenuScreen;
-
-            _currentScreen = newScreen;
+            _currentScreen = (PauseMenuScreen)pauseMenuScreen;
 
             // Close old screen.
             _currentScreenGO.SetActive(false);

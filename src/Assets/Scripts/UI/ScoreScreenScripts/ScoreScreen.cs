@@ -69,8 +69,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.ScoreScreenScripts
 
         public void SwitchScreen(int newScreenIndex)
         {
-            var newScreenParam = (ScoreScreenPanel) newScreenIndex;
-            _currentScoreScreenPanel = newScreenParam;
+            _currentScoreScreenPanel = (ScoreScreenPanel) newScreenIndex;
 
             if (_currentScoreScreenGO != null)
             {

@@ -33,7 +33,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
             var amount = gameObject.transform.childCount;
             for (var i = 0; i < amount; ++i) Object.DestroyImmediate(gameObject.transform.GetChild(0).gameObject);
 
-            var ash = (GameObject)Object.Instantiate(
+            var ash = Object.Instantiate(
                 MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.TemperatureConfig.AshPrefab,
                 gameObject.transform
             );

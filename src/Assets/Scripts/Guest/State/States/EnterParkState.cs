@@ -83,7 +83,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
             MonoSingleton<GuestEventManager>.Instance.FireGuestEntersParkEvent(guest, entrance);
             MonoSingleton<GuestEventManager>.Instance.FireGuestGetsSatisfiedEvent(guest,
                 MonoSingleton<SceneManager>.Instance.CurrentSceneInfo.GuestConfig.Satisfaction.EntersPark);
-            guest.transform.gameObject.layer = LayerMask.NameToLayer("Guest");
+            guest.gameObject.layer = LayerMask.NameToLayer("Guest");
             guest.RaycastHitTransforms.ForEach(t => { t.gameObject.layer = LayerMask.NameToLayer("Guest"); });
         }
 

@@ -39,7 +39,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Bucket
 				this.AttachedToPlayerRotation = new Vector3(12.949f, 23.432f, 64.64f);
 			}
 			
-			_spawnPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+			_spawnPosition = transform.position;
 			_spawnRotation = Quaternion.identity;
 		}
 

@@ -11,7 +11,7 @@ namespace PoolPartyPanic.Assets.Scripts.Level.Pickupable.Soaker
         {
             if (MonoSingleton<GameManager>.Instance.Player.Interactions.CurrentPickup is AbstractSoakerComponent parent)
             {
-                Parent = (AbstractSoakerComponent)parent;
+                Parent = parent;
                 MonoSingleton<GameManager>.Instance.Player.Interactions.PickupablePickUp = this;
                 base.PickUp();
             }
