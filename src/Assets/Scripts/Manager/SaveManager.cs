@@ -40,7 +40,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
 
         public int QualityIndex
         {
-            get { return GetInteger(Quality, 2); }
+            get { return GetInteger(Quality, (int)UI.Settings.Gaphics.Quality.High); }
             set { SaveInteger(Quality, value); }
         }
 

@@ -25,7 +25,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
         {
             if(_camera == null)
             {
-                if(_lastTimeSearchedForCamera + 2f < Time.time)
+                if(_lastTimeSearchedForCamera + timeBetweenSearches < Time.time)
                 {
                     if(Camera.main == null)
                     {

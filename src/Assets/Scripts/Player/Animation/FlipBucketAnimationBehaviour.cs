@@ -8,7 +8,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player.Animation
             var player = animator.GetComponent<Player>();
             if (player != null) {
                 player.PlayerState.SetMovementStopped(true);
-                player.MeshOffsetTransform.localPosition = new Vector3(0, 0, 0);
+                player.MeshOffsetTransform.localPosition = Vector3.zero;
             }
         }
     }

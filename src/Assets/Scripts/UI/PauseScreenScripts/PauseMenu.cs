@@ -104,7 +104,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.PauseScreenScripts
                 if (!MonoSingleton<GameManager>.Instance.Paused)
                 {
                     _model.SetActive(true);
-                    SwitchScreen(0);
+                    SwitchScreen((int)PauseMenuScreen.MainScreen);
                     MonoSingleton<GameManager>.Instance.Paused = true;
                 }
                 else if (_currentScreenGO.activeInHierarchy)
