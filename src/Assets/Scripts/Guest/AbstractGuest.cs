@@ -23,7 +23,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
     [RequireComponent(typeof(Animator))]
     public abstract class AbstractGuest : MonoBehaviour, IInteractable, IInteractor
     {
-        [HeaderAttribute("Debug variables that show in the Editor and do nothing more..")]
+        [Header("Debug variables that show in the Editor and do nothing more..")]
         [CanBeNull]
         public GuestStates CurrentGuestState;
 

@@ -139,10 +139,10 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
                 ControlSchemeName = "Keyboard and Mouse",
                 ControlSchemeExplanation = "Use the mouse to rotate the player, Left click to walk. \nUse [E] to interact, [W] to whistle, [A] for tools \nand [Space] to pickup or drop."
             });
-            this.ControlSchemes = schemes;
-            this._currentControlSchemeInfoIndex = -1;
-            this._sfxVolume = -1f;
-            this._musicVolume = -1f;
+            ControlSchemes = schemes;
+            _currentControlSchemeInfoIndex = -1;
+            _sfxVolume = -1f;
+            _musicVolume = -1f;
         }
 
         private void Start()

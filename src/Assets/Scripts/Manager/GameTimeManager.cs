@@ -108,7 +108,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
         public IEnumerator StartFinalCountDown()
         {
             var tickCount = 0;
-            while (!(_gameStartedTime + _currentSceneConfig.DayConfig.GameplayDurationInSeconds < Time.time + 4))
+            while (_gameStartedTime + _currentSceneConfig.DayConfig.GameplayDurationInSeconds >= Time.time + 4)
             {
                 yield return new WaitUntil(() => !GameManager.Instance.Paused);
                 AudioManager.Instance.PlaySoundEffect(tickCount++ % 2 == 0
@@ -117,7 +117,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
                 yield return new WaitForSeconds(.5f);
             }
 
-            while (!(_gameStartedTime + _currentSceneConfig.DayConfig.GameplayDurationInSeconds < Time.time + 1.75))
+            while (_gameStartedTime + _currentSceneConfig.DayConfig.GameplayDurationInSeconds >= Time.time + 1.75)
             {
                 yield return new WaitUntil(() => !GameManager.Instance.Paused);
                 AudioManager.Instance.PlaySoundEffect(tickCount++ % 2 == 0
@@ -126,7 +126,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
                 yield return new WaitForSeconds(.25f);
             }
 
-            while (!(_gameStartedTime + _currentSceneConfig.DayConfig.GameplayDurationInSeconds < Time.time + .1))
+            while (_gameStartedTime + _currentSceneConfig.DayConfig.GameplayDurationInSeconds >= Time.time + .1)
             {
                 yield return new WaitUntil(() => !GameManager.Instance.Paused);
                 AudioManager.Instance.PlaySoundEffect(tickCount++ % 2 == 0

@@ -61,7 +61,7 @@ namespace PoolPartyPanic.Assets.Scripts.Manager
                 return;
             }
 
-            if (!(_lastSpawnTime + SceneManager.Instance.CurrentSceneInfo.SpawnerConfig.SpawningDelay < Time.time))
+            if (_lastSpawnTime + SceneManager.Instance.CurrentSceneInfo.SpawnerConfig.SpawningDelay >= Time.time)
             {
                 return;
             }

@@ -199,7 +199,7 @@ namespace PoolPartyPanic.Assets.Scripts.Player
                         parasol.Interact(() =>
                         {
                             if (parasol.CurrentState == Level.Interactable.Parasol.ParasolState.Closed
-                            && (parasol.LastTimeInteractedWith + parasol.InteractionWaitTime < UnityEngine.Time.time))
+                            && (parasol.LastTimeInteractedWith + parasol.InteractionWaitTime < Time.time))
                             {
                                 parasol.LastTimeInteractedWith = Time.time;
                                 parasol.CurrentState = parasol.CurrentState.Equals(Level.Interactable.Parasol.ParasolState.Closed) ? Level.Interactable.Parasol.ParasolState.Open : Level.Interactable.Parasol.ParasolState.Closed;

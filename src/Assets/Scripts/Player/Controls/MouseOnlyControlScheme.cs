@@ -92,7 +92,6 @@ namespace PoolPartyPanic.Assets.Scripts.Player.Controls
                         case AbstractInteractable.InteractableType.Sunbed:
                             SetCursor(_config.SunscreenSprite);
                             player.Interactions.Interactable = interactable;
-                            SetCursor(_config.SunscreenSprite);
                             break;
                     }
                     if (Input.GetMouseButton(0))

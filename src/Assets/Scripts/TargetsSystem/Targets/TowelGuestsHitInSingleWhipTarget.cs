@@ -24,7 +24,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
             MonoSingleton<PlayerEventManager>.Instance.PlayerSlappedMultipleGuestsEvent += OnPlayerSlappedMultipleGuestsEvent;
         }
 
-        private void OnPlayerSlappedMultipleGuestsEvent(Player player, List<global::PoolPartyPanic.Assets.Scripts.Guest.Guest> guests) 
+        private void OnPlayerSlappedMultipleGuestsEvent(Player player, List<Guest> guests) 
         {
             if (guests.Count > _towelGuestsHitInSingleWhip)
             {
@@ -38,7 +38,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
             {
                 case TargetCompletionType.HAVE_LESS_THAN:
                     // CANT BE COMPLETED ANYMORE: Amount: 2, Current: 1 -> Current: 2 || Amount: 2, Current: 1 -> Current 3
-                    if (!CantBeCompletedAnymore & !CheckLessThanAtEndOfDay)
+                    if (!CantBeCompletedAnymore && !CheckLessThanAtEndOfDay)
                     {
                         if (_towelGuestsHitInSingleWhip < Amount)
                         {
@@ -81,7 +81,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
                     }
                     break;
                 case TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT:
-                    if (!CantBeCompletedAnymore & !CheckLessThanAtEndOfDay)
+                    if (!CantBeCompletedAnymore && !CheckLessThanAtEndOfDay)
                     {
                         if (_towelGuestsHitInSingleWhip <= Amount)
                         {

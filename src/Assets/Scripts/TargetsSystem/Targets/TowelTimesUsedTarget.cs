@@ -32,7 +32,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
             {
                 case TargetCompletionType.HAVE_LESS_THAN:
                 // CANT BE COMPLETED ANYMORE: Amount: 2, Current: 1 -> Current: 2 || Amount: 2, Current: 1 -> Current 3
-                if (!CantBeCompletedAnymore & !CheckLessThanAtEndOfDay)
+                if (!CantBeCompletedAnymore && !CheckLessThanAtEndOfDay)
                     {
                         if (_towelTimesUsed < Amount)
                         {
@@ -75,7 +75,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
                     }
                     break;
                 case TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT:
-                    if (!CantBeCompletedAnymore & !CheckLessThanAtEndOfDay)
+                    if (!CantBeCompletedAnymore && !CheckLessThanAtEndOfDay)
                     {
                         if (_towelTimesUsed <= Amount)
                         {

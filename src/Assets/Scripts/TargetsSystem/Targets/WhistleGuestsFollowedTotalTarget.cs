@@ -23,7 +23,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
             MonoSingleton<GuestEventManager>.Instance.GuestGetsLuredEvent += OnGuestGetsLuredEvent;
         }
         
-        private void OnGuestGetsLuredEvent(global::PoolPartyPanic.Assets.Scripts.Guest.Guest guest, Player player) 
+        private void OnGuestGetsLuredEvent(Guest guest, Player player) 
         {
             _whistleGuestsFollowedTotal++;
         }
@@ -34,7 +34,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
             {
                 case TargetCompletionType.HAVE_LESS_THAN:
                     // CANT BE COMPLETED ANYMORE: Amount: 2, Current: 1 -> Current: 2 || Amount: 2, Current: 1 -> Current 3
-                    if (!CantBeCompletedAnymore & !CheckLessThanAtEndOfDay)
+                    if (!CantBeCompletedAnymore && !CheckLessThanAtEndOfDay)
                     {
                         if (_whistleGuestsFollowedTotal < Amount)
                         {
@@ -77,7 +77,7 @@ namespace com.cyvitro.lifeguard.Assets.Scripts.TargetsSystem.Targets
                     }
                     break;
                 case TargetCompletionType.HAVE_MAXIMUM_INCLUDING_AMOUNT:
-                    if (!CantBeCompletedAnymore & !CheckLessThanAtEndOfDay)
+                    if (!CantBeCompletedAnymore && !CheckLessThanAtEndOfDay)
                     {
                         if (_whistleGuestsFollowedTotal <= Amount)
                         {

@@ -20,18 +20,18 @@ namespace PoolPartyPanic.Assets.Scripts.UI.LevelSelect
 
         void Update()
         {
-            if (_goingDown == true)
+            if (_goingDown)
             {
-                _shouldGoUp = transform.position.y - StartPositionY < -DriftingSpace ? true : false;
-                if (_shouldGoUp == true)
+                _shouldGoUp = transform.position.y - StartPositionY < -DriftingSpace;
+                if (_shouldGoUp)
                 {
                     _goingDown = false;
                 }
             }
             else
             {
-                _shouldGoUp = transform.position.y - StartPositionY < DriftingSpace ? true : false;
-                if (_shouldGoUp == false)
+                _shouldGoUp = transform.position.y - StartPositionY < DriftingSpace;
+                if (!_shouldGoUp)
                 {
                     _goingDown = true;
                 }

@@ -9,7 +9,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.LevelSelect
 {
     public class LevelSelect : MonoBehaviour
     {
-        [HeaderAttribute("Level Select Modal")]
+        [Header("Level Select Modal")]
         public Text LevelTitle;
         public LevelSelectLevel Left;
         public LevelSelectLevel Middle;
@@ -17,12 +17,12 @@ namespace PoolPartyPanic.Assets.Scripts.UI.LevelSelect
         public Button Next;
         public Button Previous;
         public Text TotalStarsText;
-        [SpaceAttribute(10)] public GameObject LevelModelObject;
+        [Space(10)] public GameObject LevelModelObject;
 
         public RectTransform LevelSelectorModal;
         private int _currentLevel;
 
-        [SpaceAttribute(15)] public List<LevelSet> Levels;
+        [Space(15)] public List<LevelSet> Levels;
         private int _totalStars;
         public float SlideTime = 1;
 

@@ -14,7 +14,7 @@ namespace PoolPartyPanic.Assets.Scripts.UI.LevelSelect
         public Image Background;
 
         [SerializeField]
-        [HeaderAttribute("Swapable Sprites")]
+        [Header("Swapable Sprites")]
         public Sprite TargetCompleted;
         public Sprite TargetMissing;
 
@@ -22,12 +22,12 @@ namespace PoolPartyPanic.Assets.Scripts.UI.LevelSelect
         public Sprite RequiredBackround;
 
         [SerializeField]
-        [SpaceAttribute(10)]
+        [Space(10)]
         public Targets Goals;
 
         [Header("Required / Available")]
         public GameObject RequiredObject;
-        [SpaceAttribute(10)]
+        [Space(10)]
         [Tooltip("This contains the amount of stars that the player needs to earn in order to unlock the level")]
         public GameObject AvailableObject;
 

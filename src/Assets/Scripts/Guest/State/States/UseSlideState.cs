@@ -53,7 +53,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest.State.States
             foreach (var slide in slides)
             {
                 var distance = Vector3.Distance(guest.transform.position, slide.gameObject.transform.position);
-                if (!(closestDistance > distance) && !(closestDistance == 0)) continue;
+                if (closestDistance <= distance && closestDistance != 0) continue;
                 
                 closestDistance = distance;
                 closestSlide = slide;

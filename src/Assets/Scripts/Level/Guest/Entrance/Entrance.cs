@@ -56,8 +56,8 @@ namespace PoolPartyPanic.Assets.Scripts.Level
             {
                 if (queuedGuest.Agent.enabled)
                 {
-                    queuedGuest.Agent.SetDestination(transform.position +
-                                                -transform.forward * i * 3);
+                    queuedGuest.Agent.SetDestination(transform.position -
+                                                transform.forward * i * 3);
                 }
 
                 i++;
