@@ -155,7 +155,7 @@ namespace PoolPartyPanic.Assets.Scripts.Guest
         public Rigidbody Body { get; set; }
 
         /// <summary>
-        /// The  <see cref="Animation"/> of the guest ( See Unity Documentation )
+        /// The  <see cref="Animator"/> of the guest ( See Unity Documentation )
         /// </summary>
         public Animator Animator { get; set; }
 

@@ -78,7 +78,6 @@ namespace PoolPartyPanic.Assets.Scripts.TargetsSystem.Targets
         public float CurrentValue
         {
             get => GetCurrentValue();
-            protected set {}
         }
         
         /// <summary>

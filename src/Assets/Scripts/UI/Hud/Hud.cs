@@ -26,10 +26,6 @@ namespace PoolPartyPanic.Assets.Scripts.UI.Hud
 			{
 				return this._satisfactionMeter.GetSatisfaction();
 			}
-
-			private set
-			{
-			}
 		}
 
 		private void Awake()
