@@ -8,7 +8,7 @@ namespace PoolPartyPanic.Host
 {
     /// <summary>
     /// The tutorial level's part: the TutorialEventHandleManager with a dialog (a Text and a dismiss button) for each event
-    /// it listens to, and the tutorial guest's sequence. The two lightning dialogs are left out: no event shows them (S-20).
+    /// it listens to, and the tutorial guest's sequence. The two lightning dialogs are left out: no event shows them.
     /// </summary>
     public static class LevelTutorial
     {

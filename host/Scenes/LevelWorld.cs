@@ -122,7 +122,7 @@ namespace PoolPartyPanic.Host
             return new Material(Shader.Find("Standard")) { name = name };
         }
 
-        // (guests) Where a guest starts lying down: on the bed, half a metre from its pivot. RestingOnSunbedState looks for the
+        // Where a guest starts lying down: on the bed, half a metre from its pivot. RestingOnSunbedState looks for the
         // nearest free bed by the distance to the pivot and takes a distance under 0.01 for "none found yet".
         private static Transform GuestStartAnimTransform(Transform sunbed)
         {

@@ -78,7 +78,7 @@ namespace PoolPartyPanic.Tests
             return p.x >= water.min.x && p.x <= water.max.x && p.z >= water.min.z && p.z <= water.max.z;
         }
 
-        // ---- J-18 spawning ----
+        // ---- spawning ----
 
         [Fact]
         public void GuestsAppearAtTheSpawnpointsEverySpawningDelayUpToTheMaximum()
@@ -104,7 +104,7 @@ namespace PoolPartyPanic.Tests
             Assert.Equal(5, Guests.Count);
         }
 
-        // ---- J-19 entering ----
+        // ---- entering ----
 
         [Fact]
         public void GuestsQueueAtTheEntranceWaitAtTheGateAndWalkIn()
@@ -142,7 +142,7 @@ namespace PoolPartyPanic.Tests
             Assert.All(walkedIn, position => Assert.True(Vector3.Distance(position, entrance.transform.position + entrance.transform.forward * 10f) < 1f));
         }
 
-        // ---- J-20 states in the park ----
+        // ---- states in the park ----
 
         [Fact]
         public void IdleGuestsStandStill()
@@ -348,7 +348,7 @@ namespace PoolPartyPanic.Tests
             Assert.Equal(0, picked[4]);
         }
 
-        // ---- J-17 heat ----
+        // ---- heat ----
 
         [Fact]
         public void InTheSunAGuestHeatsUpAndInTheShadeOfAnOpenParasolItCoolsDown()
@@ -449,7 +449,7 @@ namespace PoolPartyPanic.Tests
             Assert.Equal(1, _satisfaction.Count(s => s.Key == first && s.Value == Config.Satisfaction.ToHot));
         }
 
-        // ---- J-21 fire ----
+        // ---- fire ----
 
         [Fact]
         public void AtHundredAGuestCatchesFireAndAfterSecondsTillFireKillsBurnsToACrisp()

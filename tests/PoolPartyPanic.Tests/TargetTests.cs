@@ -22,7 +22,7 @@ using SceneManager = UnityEngine.SceneManagement.SceneManager;
 namespace PoolPartyPanic.Tests
 {
     /// <summary>
-    /// Targets, the HUD and the score screen (J-27 to J-30). The levels here have no guests, so that only what a test does counts:
+    /// Targets, the HUD and the score screen. The levels here have no guests, so that only what a test does counts:
     /// the targets are driven by firing the game's own events as the game's code fires them, for stand-in guests, parasol, slide
     /// and soaker (inactive objects of the right type).
     /// </summary>
@@ -141,7 +141,7 @@ namespace PoolPartyPanic.Tests
             Assert.Equal("TargetCompleted Sunscreen 3/3", Hud(1));
             Assert.Equal("TargetIncompleted Fires 0/2", Hud(2));
             Assert.Equal("TargetCompleted Slide 1/1", Hud(3));
-            // The meter full, no guest to change it: the day ends at exactly 100% (S-27).
+            // The meter full, no guest to change it: the day ends at exactly 100%.
             Run("slide Hud/SatisfactionMeter 1");
 
             string end = Run("wait 236");
@@ -161,7 +161,7 @@ namespace PoolPartyPanic.Tests
             string screen = Run("show");
             for (int i = 1; i <= 3; i++)
             {
-                // Newly earned stars end on the "already completed" sprite (3b item 12).
+                // Newly earned stars end on the "already completed" sprite.
                 Assert.Contains(Results + "Target" + i + "Star: Image StarGold", screen);
             }
             Assert.Equal(1, PlayerPrefs.GetInt("L2S=FSTAR"));
@@ -190,7 +190,7 @@ namespace PoolPartyPanic.Tests
             {
                 Guests.FireGuestGetsCreamedEvent(_guest);
             }
-            // The meter empty: exactly 0% (S-27).
+            // The meter empty: exactly 0%.
             Run("slide Hud/SatisfactionMeter 0");
 
             string end = Run("wait 30");
@@ -481,7 +481,7 @@ namespace PoolPartyPanic.Tests
             string landed = Run("wait 5");
             Assert.Contains("- Hud/HappyFeedback(Clone): Image HappyFeedback", landed);
             Assert.Contains("+ Hud/SatisfactionMeter: Slider 0.6 (0..1)", landed);
-            // A small change counts for what it is, not for a whole icon (S-21).
+            // A small change counts for what it is, not for a whole icon.
             _guest.transform.position = _player.transform.position;
             Guests.FireGuestGetsSatisfiedEvent(_guest, 0.01f);
             Guests.FireGuestGetsSatisfiedEvent(_guest, 0.1f);
